@@ -356,7 +356,7 @@ public class DotBehavior : MonoBehaviour
 			float f1;
 			f1 = transform.position.y - fall;
 			Vector3 v1 = transform.position;
-			Vector3 local1;
+			float local1;
 			v1.y = (local1 = f1);			
 			Vector3 v2;
 			transform.position = (v2 = v1);

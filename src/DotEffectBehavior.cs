@@ -31,14 +31,14 @@ public class DotEffectBehavior : MonoBehaviour
 			float f1;
 			f1 = parent.gameObject.transform.position.y + renderer.bounds.extents.y * 0.75f + 0.07f;
 			Vector3 v1 = transform.position;
-			Vector3 local1;
+			float local1;
 			v1.y = (local1 = f1);			
 			Vector3 v2;
 			transform.position = (v2 = v1);
 			float f2;
 			f2 = parent.gameObject.transform.position.x + 0.008f;
 			Vector3 v3 = transform.position;
-			Vector3 local2;
+			float local2;
 			v3.x = (local2 = f2);			
 			Vector3 v4;
 			transform.position = (v4 = v3);
@@ -69,7 +69,7 @@ public class DotEffectBehavior : MonoBehaviour
 		float f1;
 		f1 = transform.position.y - fall;
 		Vector3 v1 = transform.position;
-		Vector3 local1;
+		float local1;
 		v1.y = (local1 = f1);
 		Vector3 v2;
 		transform.position = (v2 = v1);

@@ -9,7 +9,7 @@ public partial class LevelScript : MonoBehaviour
 	public virtual void Start ()
 	{
 		//Levels are every 3 new achievements, pretty simple
-		Achievements = Resources.Load("AchievementManager") as AchievementManager;
+		Achievements = Camera.main.GetComponent("AchievementManager") as AchievementManager;
 		level = 1 + Achievements.getAchievementsUnlocked() / 3;
 	}
 	

@@ -346,11 +346,11 @@ public class PauseMenu : MonoBehaviour
                     soundbutton.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(0.3f, 0.2f, 1f));
                     // When the row opens, the mute icons are placed from the current mute state,
                     // so they match changes made elsewhere.
-                    if (soundmanager.GetMute("music"))
+                    if (System.Convert.ToBoolean(soundmanager.GetMute("music")))
                         disabledicons[1].transform.position = musicbutton.transform.position;
                     else
                         disabledicons[1].transform.position = Camera.main.ViewportToWorldPoint(new Vector3(2f, 2f, 1f));
-                    if (soundmanager.GetMute("sound"))
+                    if (System.Convert.ToBoolean(soundmanager.GetMute("sound")))
                         disabledicons[0].transform.position = soundbutton.transform.position;
                     else
                         disabledicons[0].transform.position = Camera.main.ViewportToWorldPoint(new Vector3(2f, 2f, 1f));

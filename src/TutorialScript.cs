@@ -129,11 +129,11 @@ public class TutorialScript : GameScript
 		tries = 0;
 		StartCoroutine (LoadStage ());
 	}
-	public override IEnumerator DelayAndScale(){
+	public virtual IEnumerator DelayAndScale(){
 		yield return new WaitForEndOfFrame ();
 	}
 
-	public override IEnumerator LoadStage()
+	public virtual IEnumerator LoadStage()
 	{
 		Vector2 targetPos = new Vector2();
 		GameObject TempDot = null;
@@ -304,14 +304,14 @@ public class TutorialScript : GameScript
 		}
 	}
 	
-	public override IEnumerator DelayLoading()
+	public virtual IEnumerator DelayLoading()
 	{
 		canload = false;
 		yield return new WaitForSeconds(0.5f);
 		canload = true;
 	}
 
-	public override void NextStage()
+	public virtual void NextStage()
 	{
 		// Stages 1 and 4 skip the "Good Job!" fade because the stage that follows them shows no
 		// praise banner of its own; the others re-trigger it before the next load.
@@ -336,7 +336,7 @@ public class TutorialScript : GameScript
 		tries = 0;
 	}
 
-	public override int CountNotNull(ArrayList l)
+	public virtual int CountNotNull(ArrayList l)
 	{
 		int count = 0;
 		for (int i = 0; i < l.Count; i++)
@@ -345,7 +345,7 @@ public class TutorialScript : GameScript
 		return count;
 	}
 
-	public override void StageUpdate(){
+	public virtual void StageUpdate(){
 		int numDots = CountNotNull (DotScripts);
 		if (tries > 3) {
 			NextStage ();
@@ -542,3 +542,6 @@ public class TutorialScript : GameScript
 	}
 
 }
+
+// Indexes of the rainbow and black textures in GameScript.traceTextures.
+public enum traceColor { rainbow = 3, erase = 4 }

@@ -1,0 +1,82 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine is one scene for the whole process, so the tests take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the player on a saved-values file of its own and drives it as a user would: through its
+// typed commands, at the places where the game's objects are on the screen.
+public class Game
+{
+	public readonly string prefsFile;
+	public readonly StringWriter output = new StringWriter();
+	public Player player;
+
+	public Game(string prefsFile = null)
+	{
+		this.prefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".txt");
+		Engine.Out = output;
+		player = new Player(this.prefsFile);
+	}
+
+	// A player who has been through the tutorial before, with Star Dots to spend.
+	public static Game Returning(int currency = 0)
+	{
+		Game game = new Game();
+		PlayerPrefs.SetInt("Wiped", 1);
+		PlayerPrefs.SetInt("NewFirstTime", 0);
+		PlayerPrefs.SetInt("Currency", currency);
+		return game;
+	}
+
+	// The first frames, as the player runs them before it reads a command: the menu is up.
+	public Game Boot()
+	{
+		player.Frames(60);
+		return this;
+	}
+
+	// A returning player's round, started from the menu and the power screen.
+	public static Game InRound(int currency = 0)
+	{
+		Game game = Returning(currency).Boot();
+		game.Tap(game.Get<MenuScript>().playbutton);
+		game.Tap(game.Get<AbilitySelectManager>().forwardbutton);
+		return game;
+	}
+
+	public T Get<T>() where T : Component { return player.main.GetComponent<T>(); }
+
+	public void Run(string command) { player.Execute(command); }
+
+	public void Wait(int frames) { player.Frames(frames); }
+
+	public void Tap(GameObject target) { Run("tap " + At(target)); }
+
+	public void Drag(params GameObject[] targets) { Run("drag " + string.Join(" ", targets.Select(At))); }
+
+	// Where an object is on the screen, through the camera that shows it.
+	public static string At(GameObject target)
+	{
+		foreach (Camera cam in Engine.Cameras())
+		{
+			Vector3 c = cam.transform.position, p = target.transform.position;
+			float x = (p.x - c.x) / (2 * cam.orthographicSize * cam.aspect) + 0.5f, y = (p.y - c.y) / (2 * cam.orthographicSize) + 0.5f;
+			if (x >= 0 && x <= 1 && y >= 0 && y <= 1) return string.Format(CultureInfo.InvariantCulture, "{0} {1}", x, y);
+		}
+		throw new InvalidOperationException(target.name + " is not on the screen");
+	}
+
+	public string Printed { get { return output.ToString(); } }
+
+	public string Screen()
+	{
+		int start = output.GetStringBuilder().Length;
+		Run("screen");
+		return output.ToString().Substring(start);
+	}
+}
