@@ -137,7 +137,8 @@ public class Player
 			foreach (var o in shown)
 			{
 				ButtonBehavior button = o.g.GetComponent<ButtonBehavior>();
-				string extra = button == null ? "" : button.Active ? "  button" : "  button (inactive)";
+				BoxCollider2D box = o.g.GetComponent<BoxCollider2D>();
+				string extra = button == null ? "" : button.Active && (box == null || box.enabled) ? "  button" : "  button (inactive)";
 				Engine.Out.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "  {0,-22} {1,-36} at {2:0.00} {3:0.00}{4}", o.g.name, o.what, o.at.x, o.at.y, extra));
 			}
 		}
