@@ -532,6 +532,7 @@ public virtual IEnumerator DestroyDots() {
 	for (int i = 0; i < DotScripts.Count; i++) {
 		DotBehavior ds = (DotScripts[i]) as DotBehavior;
 		ds.Die();
+		ds.canDie = true;
 		if (ds != null && ds.gameObject.transform.position.y > -Camera.main.orthographicSize) {
 			// Waits about 0.06 seconds' worth of fixed steps after each dot that is still on
 			// screen, so the dots pop one after another. Dots below the screen pop without a
