@@ -41,7 +41,7 @@ public class Player
 		main.tag = "MainCamera";
 		main.transform.position = new Vector3(0, 0, -10);
 		((Camera)main.AddComponent(typeof(Camera))).depth = -1;
-		main.AddComponent(typeof(Animator));
+		((Animator)main.AddComponent(typeof(Animator))).runtimeAnimatorController = Resources.Load("Animations/CameraShake", typeof(RuntimeAnimatorController)) as RuntimeAnimatorController;
 		main.AddComponent(typeof(StateManager));
 		main.AddComponent(typeof(InventoryManager));
 		PSManager effects = (PSManager)main.AddComponent(typeof(PSManager));
