@@ -20,6 +20,8 @@ public class Game
 	{
 		this.prefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".txt");
 		Engine.Out = output;
+		// Signed out, as a new start of the app would be.
+		GCManager.isLoggedIn = false;
 		player = new Player(this.prefsFile);
 	}
 
