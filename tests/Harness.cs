@@ -57,6 +57,13 @@ public class Game
 
 	public void Wait(int frames) { player.Frames(frames); }
 
+	// Runs frames until done holds, at most the given number, and fails if it never does.
+	public void WaitFor(Func<bool> done, int frames = 3000)
+	{
+		for (int i = 0; i < frames && !done(); i++) Wait(1);
+		Assert.True(done());
+	}
+
 	public void Tap(GameObject target) { Run("tap " + At(target)); }
 
 	public void Drag(params GameObject[] targets) { Run("drag " + string.Join(" ", targets.Select(At))); }

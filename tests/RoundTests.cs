@@ -8,18 +8,12 @@ public class RoundTests
 {
 	static int Gone(GameScript round) { return round.healthbar.Count(h => h.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Gone")); }
 
-	static void WaitFor(Game game, Func<bool> done, int frames = 3000)
-	{
-		for (int f = 0; f < frames && !done(); f++) game.Wait(1);
-		Assert.True(done());
-	}
-
 	// Dots well on screen, coloured as given; the others turn blue (2) so that they stay out of the chain.
 	static DotBehavior[] Dots(Game game, params int[] colors)
 	{
 		GameScript round = game.Get<GameScript>();
 		Func<DotBehavior[]> shown = () => round.DotScripts.Cast<DotBehavior>().Where(d => d != null && !d.dying && d.transform.position.y < 4 && d.transform.position.y > -1).ToArray();
-		WaitFor(game, () => shown().Length >= colors.Length);
+		game.WaitFor(() => shown().Length >= colors.Length);
 		DotBehavior[] dots = shown();
 		for (int i = 0; i < dots.Length; i++) dots[i].SetColor(i < colors.Length ? colors[i] : 2);
 		return dots.Take(colors.Length).ToArray();
@@ -31,7 +25,7 @@ public class RoundTests
 		GameScript round = game.Get<GameScript>();
 		int count = round.DotScripts.Count;
 		DotBehavior.spawnColor = color;
-		WaitFor(game, () => round.DotScripts.Count > count);
+		game.WaitFor(() => round.DotScripts.Count > count);
 		DotBehavior.spawnColor = -1;
 		return (DotBehavior)round.DotScripts[count];
 	}
@@ -57,7 +51,7 @@ public class RoundTests
 		Assert.All(dots, d => Assert.True(d == null));
 		Assert.Equal(12, round.powerupmanager.powerupamt);
 
-		WaitFor(game, () => round.health < 3);
+		game.WaitFor(() => round.health < 3);
 		Assert.Equal(2, round.health);
 		Assert.Equal(1, Gone(round));
 	}
@@ -67,7 +61,7 @@ public class RoundTests
 	{
 		Game game = Game.InRound();
 		DotBehavior tap = Spawned(game, 101), fast = Spawned(game, 100);
-		WaitFor(game, () => tap.transform.position.y < 4);
+		game.WaitFor(() => tap.transform.position.y < 4);
 		game.Tap(tap.gameObject);
 		game.Tap(tap.gameObject);
 		Assert.False(tap.dying);
@@ -106,7 +100,7 @@ public class RoundTests
 			GameScript round = game.Get<GameScript>();
 			PowerupManager powers = game.Get<PowerupManager>();
 			DotBehavior[] dots = Dots(game, 0, 1, 2);
-			if (power == "Heal") WaitFor(game, () => round.health < 3);
+			if (power == "Heal") game.WaitFor(() => round.health < 3);
 			int health = round.health;
 			Assert.Throws<InvalidOperationException>(() => Game.At(powers.abilityButton));
 			powers.powerupamt = powers.POWERUP_FULL;
@@ -160,7 +154,7 @@ public class RoundTests
 	static void Countdown(Game game)
 	{
 		GameScript round = game.Get<GameScript>();
-		WaitFor(game, () => round.continuescreen);
+		game.WaitFor(() => round.continuescreen);
 		game.Wait(1);
 	}
 
@@ -188,7 +182,7 @@ public class RoundTests
 		game.Wait(300);
 		Assert.Equal(timer, round.timer);
 		game.Tap(game.Get<RMTOverlayManager>().quitbutton.gameObject);
-		WaitFor(game, () => game.Get<GameOverScript>() != null, 300);
+		game.WaitFor(() => game.Get<GameOverScript>() != null, 300);
 		Assert.Equal(StateManager.GAME_OVER, game.Get<StateManager>().GetState());
 		Assert.Equal(999, PlayerPrefs.GetInt("Currency"));
 		// The dots popped when the last heart went are gone soon after the continue.
@@ -237,7 +231,7 @@ public class RoundTests
 	{
 		Game game = Game.InRound(100);
 		game.Drag(Dots(game, 1, 1, 1).Select(d => d.gameObject).ToArray());
-		WaitFor(game, () => game.Get<GameOverScript>() != null);
+		game.WaitFor(() => game.Get<GameOverScript>() != null);
 		GameOverScript over = game.Get<GameOverScript>();
 		StateManager state = game.Get<StateManager>();
 		Assert.Equal(state.GetScore() + "\n3\n3\n0:" + state.GetTime().ToString("00"), over.rightmesh.text);
@@ -250,7 +244,7 @@ public class RoundTests
 		Assert.Null(game.Get<GameOverScript>());
 		Assert.Equal(3, game.Get<GameScript>().health);
 
-		WaitFor(game, () => game.Get<GameOverScript>() != null);
+		game.WaitFor(() => game.Get<GameOverScript>() != null);
 		game.Tap(game.Get<GameOverScript>().menubutton);
 		Assert.Equal(StateManager.MAIN_MENU, state.GetState());
 		Assert.NotNull(game.Get<MenuScript>());
@@ -262,7 +256,7 @@ public class RoundTests
 		Game game = new Game().Boot();
 		game.Tap(game.Get<MenuScript>().playbutton);
 		TutorialScript tutorial = game.Get<TutorialScript>();
-		WaitFor(game, () => tutorial.CountNotNull(tutorial.DotScripts) == 2 && tutorial.DotScripts.Cast<DotBehavior>().All(d => d.transform.position.y < 4.5));
+		game.WaitFor(() => tutorial.CountNotNull(tutorial.DotScripts) == 2 && tutorial.DotScripts.Cast<DotBehavior>().All(d => d.transform.position.y < 4.5));
 		ArrayList dots = new ArrayList(tutorial.DotScripts);
 		game.Drag(dots.Cast<DotBehavior>().Select(d => d.gameObject).ToArray());
 		Assert.Equal(0, tutorial.CountNotNull(dots));

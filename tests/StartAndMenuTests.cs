@@ -5,26 +5,20 @@ using Xunit;
 
 public class StartAndMenuTests
 {
-	static void WaitFor(Game game, Func<bool> done, int frames = 600)
-	{
-		for (int i = 0; i < frames && !done(); i++) game.Wait(1);
-		Assert.True(done());
-	}
-
 	// Dots start above the screen; they can be reached once they have fallen into view.
 	static bool InView(GameObject dot) { return dot != null && dot.transform.position.y < 3.5f; }
 
 	static GameObject[] Dots(Game game)
 	{
 		TutorialScript tutorial = game.Get<TutorialScript>();
-		WaitFor(game, () => tutorial.DotList.Count > 0 && tutorial.DotList.Cast<GameObject>().All(InView));
+		game.WaitFor(() => tutorial.DotList.Count > 0 && tutorial.DotList.Cast<GameObject>().All(InView));
 		return tutorial.DotList.Cast<GameObject>().ToArray();
 	}
 
 	static void Expand(Game game)
 	{
 		game.Tap(game.Get<MenuScript>().expandbutton);
-		WaitFor(game, () => game.Get<MenuScript>().menubutton.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Base Layer.ExpandIdle"));
+		game.WaitFor(() => game.Get<MenuScript>().menubutton.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Base Layer.ExpandIdle"));
 	}
 
 	[Fact]
@@ -98,7 +92,7 @@ public class StartAndMenuTests
 		game.Tap(menu.objectivebutton);
 		Assert.Contains("[Google Play] achievements: none", game.Printed);
 		game.Tap(menu.expandbutton);
-		WaitFor(game, () => menu.menubutton.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Base Layer.MenuIdle"));
+		game.WaitFor(() => menu.menubutton.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Base Layer.MenuIdle"));
 		game.Tap(menu.statbutton);
 		Assert.NotNull(game.Get<MenuScript>());
 		game.Tap(menu.playbutton);
@@ -116,31 +110,31 @@ public class StartAndMenuTests
 		Animator heading = tutorial.goodjobanimator;
 		Assert.False(heading.GetCurrentAnimatorStateInfo(0).IsName("Invisible"));
 		Assert.Empty(tutorial.DotList);
-		WaitFor(game, () => tutorial.DotList.Count > 0);
+		game.WaitFor(() => tutorial.DotList.Count > 0);
 		Assert.True(heading.GetCurrentAnimatorStateInfo(0).IsName("Invisible"));
 
 		GameObject[] dots = Dots(game);
 		game.Drag(dots[0], dots[1]);
-		WaitFor(game, () => tutorial.tutorialStage == 2, 60);
+		game.WaitFor(() => tutorial.tutorialStage == 2, 60);
 		// Two yellow dots, then two blue ones.
 		dots = Dots(game);
 		game.Drag(dots[0], dots[1]);
 		game.Drag(dots[2], dots[3]);
-		WaitFor(game, () => tutorial.tutorialStage == 3, 60);
+		game.WaitFor(() => tutorial.tutorialStage == 3, 60);
 		// Yellow through the rainbow dot to blue.
 		dots = Dots(game);
 		game.Drag(dots[1], dots[2], dots[0]);
-		WaitFor(game, () => tutorial.tutorialStage == 4, 60);
+		game.WaitFor(() => tutorial.tutorialStage == 4, 60);
 		game.Tap(Dots(game)[0]);
-		WaitFor(game, () => tutorial.tutorialStage == 5, 60);
+		game.WaitFor(() => tutorial.tutorialStage == 5, 60);
 		GameObject tapDot = Dots(game)[0];
 		for (int i = 0; i < 3; i++) game.Tap(tapDot);
-		WaitFor(game, () => tutorial.tutorialStage == 6, 60);
+		game.WaitFor(() => tutorial.tutorialStage == 6, 60);
 		PowerupManager power = game.Get<PowerupManager>();
-		WaitFor(game, () => power.powerupamt == power.POWERUP_FULL && power.abilityButton.transform.position.y < 0);
+		game.WaitFor(() => power.powerupamt == power.POWERUP_FULL && power.abilityButton.transform.position.y < 0);
 		game.Tap(power.abilityButton);
-		WaitFor(game, () => tutorial.tutorialStage == 7, 60);
-		WaitFor(game, () => game.Get<GameScript>() != null && !(game.Get<GameScript>() is TutorialScript));
+		game.WaitFor(() => tutorial.tutorialStage == 7, 60);
+		game.WaitFor(() => game.Get<GameScript>() != null && !(game.Get<GameScript>() is TutorialScript));
 		Assert.Equal(0, PlayerPrefsManager.getValue("NewFirstTime"));
 		Assert.Null(game.Get<TutorialScript>());
 	}
