@@ -22,7 +22,7 @@ namespace UnityEngine
 
 		internal static readonly List<GameObject> scene = new List<GameObject>();
 		internal static System.Random random = new System.Random(0);
-		internal static double time, fixedTime, fixedBacklog;
+		internal static double time, fixedBacklog;
 		internal static int fixedSteps;
 		internal static bool pointerDown, wasDown, keyUp;
 		internal static Vector2 pointer, lastPointer;
@@ -38,7 +38,7 @@ namespace UnityEngine
 		public static void Reset(string prefsFile)
 		{
 			scene.Clear(); unstarted.Clear(); doomed.Clear(); routines.Clear();
-			time = fixedTime = fixedBacklog = 0;
+			time = fixedBacklog = 0;
 			fixedSteps = frameCount = 0;
 			Time.timeScale = 1;
 			Time.deltaTime = 0;
@@ -79,7 +79,6 @@ namespace UnityEngine
 			while (fixedBacklog >= FrameTime - 1e-9)
 			{
 				fixedBacklog -= FrameTime;
-				fixedTime += FrameTime;
 				fixedSteps++;
 				Resume(r => r.wait is WaitForFixedUpdate && fixedSteps > r.fixedStep);
 			}

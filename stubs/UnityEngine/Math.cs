@@ -97,10 +97,7 @@ namespace UnityEngine
 		public static Color magenta { get { return new Color(1, 0, 1); } }
 	}
 
-	public struct Rect
-	{
-		public float x, y, width, height;
-	}
+	public struct Rect { }
 
 	public struct Bounds
 	{

@@ -82,8 +82,8 @@ namespace UnityEngine
 			get
 			{
 				Vector3 scale = transform.lossyScale;
-				float w = sprite == null ? 0 : sprite.width, h = sprite == null ? 0 : sprite.height;
-				return new Bounds(transform.position, new Vector3(Math.Abs(w * scale.x), Math.Abs(h * scale.y), 0));
+				float size = sprite == null ? 0 : 1;
+				return new Bounds(transform.position, new Vector3(Math.Abs(size * scale.x), Math.Abs(size * scale.y), 0));
 			}
 		}
 	}
@@ -131,15 +131,12 @@ namespace UnityEngine
 
 	public class Texture2D : Texture { }
 
-	// A blank placeholder: the game's art is not here.
-	public class Sprite : Object
-	{
-		internal float width = 1, height = 1;
-	}
+	// A blank placeholder of 1 x 1 world units: the game's art is not here.
+	public class Sprite : Object { }
 
 	public class Font : Object { }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerRight }
 
 	public enum TextAlignment { Left, Center, Right }
 

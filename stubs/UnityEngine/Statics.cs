@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static float time { get { return (float)Engine.time; } }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public enum KeyCode { Escape }
 
@@ -45,7 +45,7 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return key == KeyCode.Escape && Engine.keyUp; }
 	}
 
-	public enum ScreenOrientation { Portrait, LandscapeLeft }
+	public enum ScreenOrientation { Portrait }
 
 	public static class Screen
 	{
