@@ -122,6 +122,7 @@ namespace UnityEngine
 		{
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b == null) return;
+			b.started = false;
 			Send(b, "Awake");
 			Send(b, "Main");
 			unstarted.Add(b);
