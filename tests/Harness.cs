@@ -73,9 +73,8 @@ public class Game
 	{
 		foreach (Camera cam in Engine.Cameras())
 		{
-			Vector3 c = cam.transform.position, p = target.transform.position;
-			float x = (p.x - c.x) / (2 * cam.orthographicSize * cam.aspect) + 0.5f, y = (p.y - c.y) / (2 * cam.orthographicSize) + 0.5f;
-			if (x >= 0 && x <= 1 && y >= 0 && y <= 1) return string.Format(CultureInfo.InvariantCulture, "{0} {1}", x, y);
+			Vector2 at = Player.Viewport(cam, target.transform.position);
+			if (at.x >= 0 && at.x <= 1 && at.y >= 0 && at.y <= 1) return string.Format(CultureInfo.InvariantCulture, "{0} {1}", at.x, at.y);
 		}
 		throw new InvalidOperationException(target.name + " is not on the screen");
 	}

@@ -157,7 +157,8 @@ public class Player
 		return sprite.sprite.name + (animator.Parameter("Color") != null ? " Color=" + animator.Parameter("Color") : "") + (state == "" ? "" : " (" + state + ")");
 	}
 
-	static Vector2 Viewport(Camera cam, Vector3 world)
+	// Where a world point is on a camera's screen, 0 to 1 from the bottom left.
+	public static Vector2 Viewport(Camera cam, Vector3 world)
 	{
 		Vector3 c = cam.transform.position;
 		return new Vector2((world.x - c.x) / (2 * cam.orthographicSize * cam.aspect) + 0.5f, (world.y - c.y) / (2 * cam.orthographicSize) + 0.5f);

@@ -294,7 +294,7 @@ namespace UnityEngine
 		// view of every enabled camera.
 		static void Visibility()
 		{
-			List<Camera> cams = Cameras().ToList();
+			IEnumerable<Camera> cams = Cameras();
 			foreach (Renderer r in Components().OfType<Renderer>().ToList())
 			{
 				bool seen = cams.Any(cam => cam.Sees(r.bounds));

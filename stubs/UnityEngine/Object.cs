@@ -49,12 +49,15 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
-		public static Object[] FindObjectsOfType(Type type)
+		public static Object[] FindObjectsOfType(Type type) { return TypedArray(type, Engine.Components().Where(c => type.IsInstanceOfType(c))); }
+
+		// An array of the asked type, as the scripts cast it to one.
+		internal static Component[] TypedArray(Type type, IEnumerable<Component> found)
 		{
-			List<Component> found = Engine.Components().Where(c => type.IsInstanceOfType(c)).ToList();
-			Array result = Array.CreateInstance(type, found.Count);
-			for (int i = 0; i < found.Count; i++) result.SetValue(found[i], i);
-			return (Object[])result;
+			Component[] items = found.ToArray();
+			Array result = Array.CreateInstance(type, items.Length);
+			Array.Copy(items, result, items.Length);
+			return (Component[])result;
 		}
 	}
 
@@ -152,9 +155,7 @@ namespace UnityEngine
 		{
 			List<Component> found = new List<Component>();
 			Collect(this, type, found);
-			Array result = Array.CreateInstance(type, found.Count);
-			for (int i = 0; i < found.Count; i++) result.SetValue(found[i], i);
-			return (Component[])result;
+			return TypedArray(type, found);
 		}
 
 		static void Collect(GameObject g, Type type, List<Component> found)
