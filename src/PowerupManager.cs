@@ -421,6 +421,7 @@ public class PowerupManager : MonoBehaviour
 		Destroy(abilityButton);
 		Destroy(secondButton);
 		Destroy(powereffect);
+		Destroy(fillButton);
 	}
 	public virtual void Main()
 	{

@@ -234,6 +234,7 @@ public class RoundTests
 		game.WaitFor(() => game.Get<GameOverScript>() != null);
 		GameOverScript over = game.Get<GameOverScript>();
 		StateManager state = game.Get<StateManager>();
+		Assert.DoesNotContain("BombIcon", game.Screen());
 		Assert.Equal(state.GetScore() + "\n3\n3\n0:" + state.GetTime().ToString("00"), over.rightmesh.text);
 		Assert.InRange(state.GetTime(), 8, 20);
 		Assert.True(state.GetScore() > 420);
