@@ -57,8 +57,6 @@ public class ScrollBehavior : MonoBehaviour {
 			pos = nullpos;
 		}
 		
-		speed = 0;
-		
 		transform.position = new Vector3(transform.position.x, transform.position.y + speed, transform.position.z);
 		
 		// Small speeds decay by LOW_DECAY, speeds above MAX_SPEED are capped, and speeds in

@@ -63,8 +63,11 @@ public class ShopAndServiceTests
 		Assert.Null(game.Get<AbilitySelectManager>());
 		Assert.True(shop.cam.enabled);
 
-		game.Tap(shop.rmtbuttons[2].gameObject);
-		Assert.Contains("[Google Play Billing] purchase dd.currency.3 not paid", game.Printed);
+		float y = shop.rmtbuttons[4].transform.position.y;
+		game.Run("drag 0.5 0.3 0.5 0.45 0.5 0.6");
+		Assert.True(shop.rmtbuttons[4].transform.position.y > y);
+		game.Tap(shop.rmtbuttons[4].gameObject);
+		Assert.Contains("[Google Play Billing] purchase dd.currency.5 not paid", game.Printed);
 		Assert.Contains("Purchased Responce: 1 not paid", game.Printed);
 		Assert.Equal(500, Saved("Currency"));
 		Assert.Equal("500", shop.currencymesh.text);
