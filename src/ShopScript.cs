@@ -149,8 +149,8 @@ public class ShopScript : MonoBehaviour
 		};
 		AbilityTexts = new GameObject[]
 		{
-			powersparent.transform.Find("Heal").gameObject,
 			powersparent.transform.Find("Bomb").gameObject,
+			powersparent.transform.Find("Heal").gameObject,
 			powersparent.transform.Find("Chill").gameObject,
 			powersparent.transform.Find("Shield").gameObject,
 			powersparent.transform.Find("Morph").gameObject
@@ -600,8 +600,8 @@ public class ShopScript : MonoBehaviour
 		buttonState = sharetabbehavior.getButtonState();
 		string[] powerupNames = new string[]
 		{
-			"Heal",
 			"Bomb",
+			"Heal",
 			"Chill",
 			"Shield",
 			"Morph"

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -104,10 +105,16 @@ public class ShopAndServiceTests
 	[Fact]
 	public void ShopScriptShowsPowersThenPacksOnTheSecondCameraAndGoesBackToTheMenu()
 	{
-		Game game = Game.Returning(500).Boot();
-		game.Get<StateManager>().gameObject.AddComponent("ShopScript");
+		Game game = Game.Returning(500);
+		PlayerPrefs.SetInt("ActivePowerupLevelFull", 21000);
+		game.Boot().Get<StateManager>().gameObject.AddComponent("ShopScript");
 		game.Wait(2);
 		ShopScript shop = game.Get<ShopScript>();
+		// Bomb's rank, 2, stands on the Bomb row.
+		int bomb = System.Array.FindIndex(shop.AbilityTexts, t => t.name == "Bomb");
+		GameObject[] stars = shop.Stars[bomb].Cast<GameObject>().ToArray();
+		Assert.Equal(new[] { "StarOn", "StarOn", "StarOff" }, stars.Select(t => t.GetComponent<SpriteRenderer>().sprite.name));
+		Assert.All(stars, t => Assert.InRange(t.transform.position.y - shop.AbilityTexts[bomb].transform.position.y, -0.5f, 0.5f));
 		Assert.True(shop.cam.enabled);
 		string screen = game.Screen();
 		Assert.Contains("SecondaryCamera(Clone) shows:", screen);
