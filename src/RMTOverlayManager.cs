@@ -44,9 +44,6 @@ using UnityEngine;
 	        RMTTip.fontSize = 100;
 	        RMTTip.transform.localScale = new Vector3(0.07f, 0.07f, 1);
 	        RMTTip.text = "You don't have enough currency,\ngrab more Star Dots here!";
-	        // Update can run before this coroutine resumes, while rmtbuttons is still unassigned.
-	        yield return new WaitForEndOfFrame ();
-	
 	        rmtbuttons = new ButtonBehavior[] {
 	                            rmtoverlay.transform.Find("1500").Find("Price").gameObject.GetComponent(typeof(ButtonBehavior)) as ButtonBehavior,
 	                            rmtoverlay.transform.Find("4000").Find("Price").gameObject.GetComponent(typeof(ButtonBehavior)) as ButtonBehavior,
@@ -55,6 +52,7 @@ using UnityEngine;
 	                            rmtoverlay.transform.Find("80000").Find("Price").gameObject.GetComponent(typeof(ButtonBehavior)) as ButtonBehavior
 	                            };
 	        quitbutton = rmtoverlay.transform.Find("BackArrow").gameObject.GetComponent(typeof(ButtonBehavior)) as ButtonBehavior;
+	        yield return new WaitForEndOfFrame ();
 	    }
 	
 	    public void Update ()

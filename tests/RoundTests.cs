@@ -178,6 +178,7 @@ public class RoundTests
 		game.Tap(round.continuebutton);
 		Assert.Equal(0, round.health);
 		Assert.Equal(0f, Time.timeScale);
+		Assert.DoesNotContain("Exception", game.Printed);
 		float timer = round.timer;
 		game.Wait(300);
 		Assert.Equal(timer, round.timer);
