@@ -504,9 +504,12 @@ public virtual void Restart() {
 	pausebutton.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(0.06f, 0.965f, 1));
 	achievementmanager.handleEvent(AchievementManager.EVENT_GAME_OVER, (int)scoremanager.GetScore(), combomanager.getElapsed());
 	scoremanager.score = 0;
-	// Clears the dots, hearts and UI before Start runs again. Because restarted is set, OnDestroy
-	// does not fast-forward the sky.
+	// Clears the dots, hearts and UI, and empties the dot and combo text lists, before Start runs
+	// again. Because restarted is set, OnDestroy does not fast-forward the sky.
 	OnDestroy();
+	DotList.Clear();
+	DotScripts.Clear();
+	comboText.Clear();
 	if (sky != null) (sky.GetComponent(typeof(Animator)) as Animator).SetTrigger("Restart");
 	if (clouds != null) (clouds.GetComponent(typeof(Animator)) as Animator).SetTrigger("Restart");
 	if (stars != null) (stars.GetComponent(typeof(Animator)) as Animator).SetTrigger("Restart");

@@ -195,7 +195,6 @@ public class RoundTests
 	{
 		Game game = Game.InRound();
 		GameScript round = game.Get<GameScript>();
-		game.Drag(Dots(game, 0, 0).Select(d => d.gameObject).ToArray());
 		game.Tap(round.pausebutton);
 		PauseMenu pause = game.Get<PauseMenu>();
 		Assert.Equal((0f, true), (Time.timeScale, round.paused));
@@ -206,6 +205,8 @@ public class RoundTests
 		Assert.Null(game.Get<PauseMenu>());
 		Assert.Equal((1f, false), (Time.timeScale, round.paused));
 
+		// A chain of six shows its combo text, still there at the retry.
+		game.Drag(Dots(game, 0, 0, 0, 0, 0, 0).Select(d => d.gameObject).ToArray());
 		game.Run("pause");
 		game.Run("resume");
 		pause = game.Get<PauseMenu>();
@@ -215,6 +216,9 @@ public class RoundTests
 		Assert.Null(game.Get<PauseMenu>());
 		Assert.InRange(round.scoremanager.GetScore(), 0, 2);
 		Assert.Equal((1f, false), (Time.timeScale, round.paused));
+		DotBehavior[] dots = Dots(game, 1, 1);
+		game.Drag(dots.Select(d => d.gameObject).ToArray());
+		Assert.All(dots, d => Assert.True(d.dying));
 
 		game.Tap(round.pausebutton);
 		pause = game.Get<PauseMenu>();
