@@ -517,10 +517,6 @@ public virtual void Restart() {
 }
 public virtual IEnumerator DestroyDots() {
 	bool dying = true;
-	// Dots stop dying on their own, so only the staggered pops below remove them.
-	for (int i = 0; i < DotScripts.Count; i++) {
-		(DotScripts[i] as DotBehavior).canDie = false;
-	}
 	for (int i = 0; i < DotScripts.Count;) {
 		// Null entries and dots already dying are dropped first, so each remaining dot is popped
 		// only once.
@@ -530,6 +526,11 @@ public virtual IEnumerator DestroyDots() {
 		} else {
 			i++;
 		}
+	}
+	// The dots left to pop stop dying on their own, so only the staggered pops below remove them.
+	// Dots already dying finish as in play.
+	for (int i = 0; i < DotScripts.Count; i++) {
+		(DotScripts[i] as DotBehavior).canDie = false;
 	}
 	
 	for (int i = 0; i < DotScripts.Count; i++) {

@@ -164,6 +164,15 @@ public class RoundTests
 		Game game = Game.InRound(1499);
 		GameScript round = game.Get<GameScript>();
 		Assert.Throws<InvalidOperationException>(() => Game.At(round.continuebutton));
+		// The last heart goes to a blue dot at the grass while a chain is still dying.
+		game.WaitFor(() => round.health == 1);
+		DotBehavior[] dots = Dots(game, 0, 0, 2);
+		float y = dots[2].transform.position.y;
+		game.Wait(1);
+		GameObject grass = round.statemanager.grassback;
+		float miss = grass.transform.position.y + grass.renderer.bounds.extents.y - dots[2].renderer.bounds.extents.y;
+		dots[2].transform.position = new Vector3(dots[2].transform.position.x, miss + 10 * (y - dots[2].transform.position.y), 0);
+		game.Drag(dots[0].gameObject, dots[1].gameObject);
 		Countdown(game);
 		Assert.Equal(0, round.health);
 		game.Tap(round.continuebutton);
@@ -185,8 +194,9 @@ public class RoundTests
 		game.Tap(game.Get<RMTOverlayManager>().quitbutton.gameObject);
 		game.WaitFor(() => game.Get<GameOverScript>() != null, 300);
 		Assert.Equal(StateManager.GAME_OVER, game.Get<StateManager>().GetState());
-		Assert.Equal(999, PlayerPrefs.GetInt("Currency"));
-		// The dots popped when the last heart went are gone soon after the continue.
+		// 999 left, and 3 for the two dots chained.
+		Assert.Equal(1002, PlayerPrefs.GetInt("Currency"));
+		// The dots popped or dying when the last heart went are gone soon after the continue.
 		Assert.Equal(0, popped);
 	}
 
