@@ -277,10 +277,13 @@ public class PowerupManager : MonoBehaviour
 		for (int j = effects.Length; cnt < j; cnt++)
 			Destroy(((DotEffectBehavior)effects[cnt]).gameObject as GameObject);
 
-		// Takes 100 off each of the three colour counts, once all dot effects have been destroyed.
+		// Takes 100 off each of the colour counts, fast and tap included, once all dot effects have
+		// been destroyed.
 		gamescript.UpdateColorCount(0, -100);
 		gamescript.UpdateColorCount(1, -100);
 		gamescript.UpdateColorCount(2, -100);
+		gamescript.UpdateColorCount(100, -100);
+		gamescript.UpdateColorCount(101, -100);
 		morphactive = true;
 		ArrayList dots = gamescript.DotScripts;
 		for (int i = 0; i < dots.Count; i++)

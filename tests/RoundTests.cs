@@ -101,6 +101,7 @@ public class RoundTests
 			PowerupManager powers = game.Get<PowerupManager>();
 			DotBehavior[] dots = Dots(game, 0, 1, 2);
 			if (power == "Heal") game.WaitFor(() => round.health < 3);
+			if (power == "Morph") { Spawned(game, 100); Spawned(game, 101); }
 			int health = round.health;
 			Assert.Throws<InvalidOperationException>(() => Game.At(powers.abilityButton));
 			powers.powerupamt = powers.POWERUP_FULL;
@@ -122,6 +123,7 @@ public class RoundTests
 			}
 			if (power == "Shield") Assert.All(dots, d => Assert.True(d.shield && d.damage == 0));
 			if (power == "Morph") Assert.All(dots, d => Assert.Equal(200, d.GetColor()));
+			if (power == "Morph") Assert.Equal(new[] { 0, 0 }, round.ColorCount.Skip(3));
 		}
 	}
 
