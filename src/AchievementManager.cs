@@ -432,8 +432,8 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 		}
 		else if (eventType == AchievementManager.EVENT_CONTINUE) {
 			this.continues++;
-			// Closes the current one-heart stretch before hearts are refilled.
-			if (this.hearts == 1) this.maxTimeAtOneHeart = UnityEngine.Mathf.Max(this.maxTimeAtOneHeart, floatparameter - this.lastOneHeartTime);
+			// Closes the one-heart stretch that the last miss ended before hearts are refilled.
+			if (this.hearts < 1) this.maxTimeAtOneHeart = UnityEngine.Mathf.Max(this.maxTimeAtOneHeart, floatparameter - this.lastOneHeartTime);
 			this.hearts = 3;
 		}
 		else if (eventType == AchievementManager.EVENT_HEAL) {
@@ -473,7 +473,7 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 				else elapsed = ((ComboManager)(UnityEngine.Camera.main.GetComponent("ComboManager"))).getElapsed();
 				if (this.gameTime > this.times[specific] || !this.gameover && !(elapsed <= this.times[specific])) {
 					if (specific == AchievementManager.TIME_120_ONE_HEART && !(this.maxTimeAtOneHeart < 120)) this.unlockAchievement(i);
-					else this.unlockAchievement(i);
+					else if (specific != AchievementManager.TIME_120_ONE_HEART) this.unlockAchievement(i);
 				}
 			}
 			else if (category == AchievementManager.SCORE_ACHIEVEMENTS) {

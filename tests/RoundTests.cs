@@ -153,6 +153,29 @@ public class RoundTests
 		Assert.Equal("Survive 50 seconds", new Game(game.prefsFile).Boot().Get<AchievementManager>().getAchievement1String());
 	}
 
+	[Fact]
+	public void TheOneHeartGoalNeedsTwoMinutesAtOneHeartEndedByAContinue()
+	{
+		foreach (float atOneHeart in new[] { 18f, 121f })
+		{
+			Game game = Game.Returning();
+			PlayerPrefs.SetInt("ACH_score", 0);
+			PlayerPrefs.SetInt("ACH_time", 7);
+			PlayerPrefs.SetInt("ACH_cur0", AchievementManager.TIME_ACHIEVEMENTS << 16 | AchievementManager.TIME_120_ONE_HEART);
+			game.Boot();
+			game.Tap(game.Get<MenuScript>().playbutton);
+			game.Tap(game.Get<AbilitySelectManager>().forwardbutton);
+			AchievementManager goals = game.Get<AchievementManager>();
+			// One heart from 2 s, lost after the stretch, then a continue and a round of 125 s.
+			goals.handleEvent(AchievementManager.EVENT_MISS, 0, 1);
+			goals.handleEvent(AchievementManager.EVENT_MISS, 0, 2);
+			goals.handleEvent(AchievementManager.EVENT_MISS, 0, 2 + atOneHeart);
+			goals.handleEvent(AchievementManager.EVENT_CONTINUE, 0, 2 + atOneHeart);
+			goals.handleEvent(AchievementManager.EVENT_GAME_OVER, 0, 125);
+			Assert.Equal(atOneHeart > 120, game.Printed.Contains("SubmitAchievement: Survive_4"));
+		}
+	}
+
 	static void Countdown(Game game)
 	{
 		GameScript round = game.Get<GameScript>();
