@@ -42,13 +42,18 @@ public class Game
 		return this;
 	}
 
-	// A returning player's round, started from the menu and the power screen.
+	// A round, started from the menu and the power screen.
+	public Game Play()
+	{
+		Tap(Get<MenuScript>().playbutton);
+		Tap(Get<AbilitySelectManager>().forwardbutton);
+		return this;
+	}
+
+	// A returning player's round.
 	public static Game InRound(int currency = 0)
 	{
-		Game game = Returning(currency).Boot();
-		game.Tap(game.Get<MenuScript>().playbutton);
-		game.Tap(game.Get<AbilitySelectManager>().forwardbutton);
-		return game;
+		return Returning(currency).Boot().Play();
 	}
 
 	public T Get<T>() where T : Component { return player.main.GetComponent<T>(); }

@@ -36,8 +36,7 @@ public class RoundTests
 		Game game = Game.Returning();
 		PlayerPrefs.SetInt("ACH_score", 1);
 		game.Boot();
-		game.Tap(game.Get<MenuScript>().playbutton);
-		game.Tap(game.Get<AbilitySelectManager>().forwardbutton);
+		game.Play();
 		GameScript round = game.Get<GameScript>();
 		DotBehavior[] dots = Dots(game, 0, 0, 0);
 		float y = dots[0].transform.position.y, score = round.scoremanager.GetScore();
@@ -86,8 +85,7 @@ public class RoundTests
 		PlayerPrefs.SetString("ActivePowerup", power);
 		PlayerPrefs.SetInt("ActivePowerupLevelFull", 11211);
 		game.Boot();
-		game.Tap(game.Get<MenuScript>().playbutton);
-		game.Tap(game.Get<AbilitySelectManager>().forwardbutton);
+		game.Play();
 		return game;
 	}
 
@@ -147,8 +145,7 @@ public class RoundTests
 		Assert.Equal(1, PlayerPrefs.GetInt("ACH_score"));
 		Assert.Contains("[Google Play] achievement score.1 unlocked", game.Printed);
 		Assert.Equal("Survive 50 seconds", goals.getAchievement1String());
-		game.Tap(game.Get<MenuScript>().playbutton);
-		game.Tap(game.Get<AbilitySelectManager>().forwardbutton);
+		game.Play();
 		Assert.Equal(2, game.Get<ScoreManager>().multiplier);
 		Assert.Equal("Survive 50 seconds", new Game(game.prefsFile).Boot().Get<AchievementManager>().getAchievement1String());
 	}
@@ -163,8 +160,7 @@ public class RoundTests
 			PlayerPrefs.SetInt("ACH_time", 7);
 			PlayerPrefs.SetInt("ACH_cur0", AchievementManager.TIME_ACHIEVEMENTS << 16 | AchievementManager.TIME_120_ONE_HEART);
 			game.Boot();
-			game.Tap(game.Get<MenuScript>().playbutton);
-			game.Tap(game.Get<AbilitySelectManager>().forwardbutton);
+			game.Play();
 			AchievementManager goals = game.Get<AchievementManager>();
 			// One heart from 2 s, lost after the stretch, then a continue and a round of 125 s.
 			goals.handleEvent(AchievementManager.EVENT_MISS, 0, 1);
