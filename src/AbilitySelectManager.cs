@@ -353,11 +353,6 @@ public class AbilitySelectManager : MonoBehaviour
             upgradebutton.renderer.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(2, 2, 1));
         upgradebutton.GetComponent<SpriteRenderer>().sortingOrder = 3;
 
-        // Creation of the forward button is put off until the end of the frame. Update can run
-        // before this coroutine resumes and reads forwardbehavior, starttext and the collider from
-        // here on, so it can hit them while they are still unset in that first frame.
-        yield return new WaitForEndOfFrame();
-
         forwardbutton = StateManager.buttonGO;
         forwardbutton = (GameObject)Instantiate(forwardbutton, Camera.main.ViewportToWorldPoint(new Vector3(.85f, .125f, 1)), Quaternion.identity);
         forwardbutton.GetComponent<SpriteRenderer>().sprite = forwardsprites[0];
@@ -377,6 +372,9 @@ public class AbilitySelectManager : MonoBehaviour
         powerchanged = ActiveIndex() + 1;
         upgraded = false;
 
+        // Update can run before this coroutine resumes, so everything it reads is made before the
+        // waits.
+        yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
 
         // The back button's hit box is enlarged only after a further frame has passed, once the

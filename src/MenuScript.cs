@@ -76,10 +76,6 @@ public class MenuScript : MonoBehaviour {
 		((Animator)stars.GetComponent(typeof(Animator))).speed = 1.0f;
 		RuntimeAnimatorController AC = (RuntimeAnimatorController)Resources.Load("Animations/Menu/TapToPlay", typeof(RuntimeAnimatorController)) as RuntimeAnimatorController;
 		
-		// Start runs as a coroutine, so everything below this yield is created at the end of the
-		// first frame rather than during the first call to Start.
-		yield return new WaitForEndOfFrame();
-		
 		playbutton = StateManager.buttonGO;
 		// The viewport x and y run from 0 to 1 across the screen. A z of 1 places the object one
 		// unit in front of the camera.
@@ -133,6 +129,10 @@ public class MenuScript : MonoBehaviour {
 		versionmesh.color = Color.black;
 		versionmesh.text = ("Version " + PlayerPrefsManager.getValue("version"));
 		
+		
+		// Update can run before this coroutine resumes, so the buttons it reads are made before
+		// the waits.
+		yield return new WaitForEndOfFrame();
 		
 		// Waiting one more frame before shrinking the collider. The multiplier compounds if
 		// applied again; a 1.0 by 1.0 box becomes 0.6 by 0.6 once, and 0.36 by 0.36 twice.
