@@ -48,7 +48,7 @@ public class OptionsMenu : MonoBehaviour
         optionsparent = (GameObject)Resources.Load("Options");
         // The options parent and its buttons exist only after the yield, so Update has to tolerate
         // them being null until then.
-        optionsparent = (GameObject)Instantiate(optionsparent, Camera.main.ViewportToWorldPoint(new Vector3(.5f, .5f, 0)), Quaternion.identity);
+        optionsparent = (GameObject)Instantiate(optionsparent, Camera.main.ViewportToWorldPoint(new Vector3(.5f, .5f, 1)), Quaternion.identity);
 
         leaderbutton = optionsparent.transform.Find("Leaderboard").gameObject as GameObject;
         leaderboardmesh = leaderbutton.GetComponent("TextMesh") as TextMesh;
