@@ -648,12 +648,15 @@ public class ShopScript : MonoBehaviour
 			while (buttonIndex < buttonCount)
 			{
 				buttonBehavior = buttons[buttonIndex] as ButtonBehavior;
-				buttonBehavior.Active = false;
+				buttonBehavior.Active = true;
 				buttonState = buttonBehavior.getButtonState();
 				// A press does not count while the scroll is still moving at a speed of 0.1 or
-				// more, so that a drag is not taken as a tap.
+				// more, so that a drag is not taken as a tap. A press opens this row, and its buy
+				// button, in place of the row that was open.
 				if (buttonState == ButtonBehavior.BUTTON_PUSHED && !(scroll.speed >= 0.1f))
 				{
+					ContractPowerups();
+					ExpandPowerup(index);
 					break;
 				}
 				buttonIndex++;

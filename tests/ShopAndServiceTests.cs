@@ -105,7 +105,7 @@ public class ShopAndServiceTests
 	[Fact]
 	public void ShopScriptShowsPowersThenPacksOnTheSecondCameraAndGoesBackToTheMenu()
 	{
-		Game game = Game.Returning(500);
+		Game game = Game.Returning(3500);
 		PlayerPrefs.SetInt("ActivePowerupLevelFull", 21000);
 		game.Boot().Get<StateManager>().gameObject.AddComponent("ShopScript");
 		game.Wait(2);
@@ -120,6 +120,13 @@ public class ShopAndServiceTests
 		Assert.Contains("SecondaryCamera(Clone) shows:", screen);
 		Assert.Contains("Morph", screen);
 		Assert.DoesNotContain("Price", screen);
+
+		// A tap on the Heal row opens it; its buy button then sells rank 2 for 3000.
+		int heal = System.Array.FindIndex(shop.AbilityTexts, t => t.name == "Heal");
+		game.Tap(shop.AbilityTexts[heal].transform.Find("Description").gameObject);
+		game.Tap(shop.PurchaseAbilityButtons[heal]);
+		Assert.Equal(22000, Saved("ActivePowerupLevelFull"));
+		Assert.Equal(500, Saved("Currency"));
 
 		game.Tap(shop.rmttab);
 		Assert.Equal(5, Regex.Matches(game.Screen(), @"Price +Price .* button").Count);
