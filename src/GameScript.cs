@@ -82,7 +82,6 @@ public GameScript() {
 	DotScripts = new ArrayList();
 	spawnrate = 60f;
 	tracePositions = new ArrayList();
-	LRObject = Resources.Load("LRObject") as GameObject;
 	activecolor = -1;
 	toucheddots = new ArrayList();
 	touchedscripts = new ArrayList();
@@ -103,6 +102,7 @@ public virtual IEnumerator Start () {
 		FlurryAgent.Instance.logEvent("Played a game with rank " + PlayerPrefsManager.getValue("ActivePowerupLevel") + " " + PlayerPrefsManager.getValue("ActivePowerup"));
 	}
 	
+	LRObject = Resources.Load("LRObject") as GameObject;
 	traceRenderer = Instantiate(LRObject.GetComponent("LineRenderer"), new Vector3(0, 0, 0), Quaternion.identity) as LineRenderer;
 	
 	DotBehavior.spawnColor = -1;

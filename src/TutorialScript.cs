@@ -68,6 +68,7 @@ public class TutorialScript : GameScript
 		goodjobanimator.SetTrigger ("GoInvisible");
 		goodjobanimator.SetTrigger ("FadeIn");
 
+		LRObject = Resources.Load ("LRObject") as GameObject;
 		traceRenderer = Instantiate (LRObject.GetComponent ("LineRenderer"), new Vector3 (0, 0, 0), Quaternion.identity) as LineRenderer;
 		dot = Resources.Load ("Dot") as GameObject;
 		
