@@ -402,7 +402,7 @@ public virtual IEnumerator Spawn() {
 	float size = (Camera.main.orthographicSize - DOT_RADIUS * 1.875f * 2 * 1.3f) * Camera.main.aspect;
 	targetPos = new Vector2(Random.Range(-size, size), Random.Range(ymin, ymax));
 	// The first placement is checked, then up to three more random tries are made if it overlaps
-	// another collider. A dot is spawned only while attempts remain.
+	// another collider. A dot is spawned only once a free place is found.
 	int attempts = 3;
 	Collider2D collisions = Physics2D.OverlapCircle(targetPos, DOT_RADIUS * 1.875f * 2 * Camera.main.aspect * 1.3f);
 	while (attempts > 0 && collisions != null) {
@@ -410,7 +410,7 @@ public virtual IEnumerator Spawn() {
 		collisions = Physics2D.OverlapCircle(targetPos, DOT_RADIUS * 1.875f * 2 * Camera.main.aspect * 1.3f);
 		attempts--;
 	}
-	if (attempts > 0) {
+	if (collisions == null) {
 		TempDot = (GameObject)Instantiate(dot, (Vector3)targetPos, Quaternion.identity);
 		TempDot.transform.localScale = (Vector3)new Vector2(DOT_RADIUS, DOT_RADIUS);
 		(TempDot.GetComponent("DotBehavior") as DotBehavior).SetCallback(this, combomanager, achievementmanager, soundmanager);

@@ -291,7 +291,7 @@ public class TutorialScript : GameScript
 			collisions =  Physics2D.OverlapCircle (targetPos, DOT_RADIUS * 1.875f * 2 * Camera.main.aspect * 1.3f);
 			attempts -= 1;
 		}
-		if (attempts > 0) {
+		if (collisions == null) {
 			TempDot = Instantiate(dot, targetPos ,Quaternion.identity) as GameObject;
 			TempDot.transform.localScale = new Vector2(DOT_RADIUS, DOT_RADIUS);
 			(TempDot.GetComponent ("DotBehavior") as DotBehavior).SetCallback(this, combomanager, achievementmanager, soundmanager);
