@@ -133,7 +133,7 @@ public virtual IEnumerator Start () {
 	
 	traceRenderer.renderer.material.mainTexture = traceTextures[4];
 	traceRenderer.useWorldSpace = false;
-	traceLength = -1;
+	traceLength = 0;
 	traceRenderer.SetWidth(0.2f, 0.2f);
 	traceRenderer.renderer.material.renderQueue = 4000;
 	TRACE_RATE = 2;
@@ -740,11 +740,11 @@ public virtual void Update() {
 				traceRenderer.SetPosition(i, (Vector3)temp);
 			}
 		} else {
-			// Releasing the touch resets the trace. traceLength returns to -1, the value that
-			// means no trace.
+			// Releasing the touch resets the trace. traceLength returns to 0, the number of
+			// points in it.
 			traceRenderer.renderer.material.mainTexture = traceTextures[4];
 			traceRenderer.SetVertexCount(0);
-			traceLength = -1;
+			traceLength = 0;
 			tracePositions.Clear();
 			tracePositions.TrimToSize();
 		}

@@ -87,7 +87,7 @@ public class TutorialScript : GameScript
 			(Resources.Load ("Trace/TraceBlack") as Texture2D)};
 		traceRenderer.renderer.material.mainTexture = traceTextures [(int)traceColor.erase];
 		traceRenderer.useWorldSpace = false;
-		traceLength = -1;
+		traceLength = 0;
 		traceRenderer.SetWidth (.2f, .2f);
 		traceRenderer.renderer.material.renderQueue = 4000;
 		TRACE_RATE = 2;
@@ -489,9 +489,8 @@ public class TutorialScript : GameScript
 		else if(traceRenderer != null){
 			traceRenderer.renderer.material.mainTexture = traceTextures[(int) traceColor.erase];
 			traceRenderer.SetVertexCount(0);
-			// traceLength is -1 when no trace exists; the first added point raises it to 0 before
-			// growing to 1.
-			traceLength = -1;
+			// traceLength is the number of points in the trace, 0 when no trace exists.
+			traceLength = 0;
 			tracePositions.Clear();
 			tracePositions.TrimToSize();
 			
