@@ -799,7 +799,7 @@ public virtual void OnDestroy() {
 	Destroy(continueOverlay);
 	Destroy(continuebutton);
 	Destroy(text);
-	Destroy(traceRenderer);
+	Destroy(traceRenderer.gameObject);
 }
 public virtual void Main() {}
 }

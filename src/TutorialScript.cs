@@ -519,7 +519,7 @@ public class TutorialScript : GameScript
 				Destroy (DotList[i] as UnityEngine.Object);
 		for (int i = 0; i < MAX_HEALTH; i++) {
 			if (healthbar[i] != null) {
-				Destroy (healthbar [i]);
+				Destroy (healthbar [i].transform.parent.gameObject);
 			}
 		}
 		if (sky != null) {
@@ -533,7 +533,7 @@ public class TutorialScript : GameScript
 		Destroy (powerupmanager);
 		Destroy (combomanager);
 		Destroy (achievementmanager);
-		Destroy (traceRenderer);
+		Destroy (traceRenderer.gameObject);
 		Destroy (text1);
 		Destroy (mesh1);
 		Destroy (goodjobtext);
