@@ -101,7 +101,7 @@ using UnityEngine;
 				timesc.anchor = TextAnchor.UpperRight;
 				timesc.alignment = TextAlignment.Right;
 				timesc.color = colorChoices[c];
-				timesc.text = s+"";
+				timesc.text = inte+"";
 				obj.transform.localScale = new Vector3(0.1f, 0.1f, 1); 
 				scores.Add(obj);
 				flairs.Add(obj.transform.Find("ScoreFlair").gameObject);
