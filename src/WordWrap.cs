@@ -27,7 +27,7 @@ public class WordWrap : MonoBehaviour
 			var tempStr = currStr + " " + parts[i];
 			// A word longer than lineSize still gets a line to itself. For example, "ab cd" with
 			// size 3 gives " ab\n cd".
-			if (tempStr.Length > lineSize)
+			if (tempStr.Length > lineSize && currStr != "")
 			{
 				newStr += currStr + "\n ";
 				currStr =  parts[i];
