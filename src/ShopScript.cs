@@ -529,6 +529,12 @@ public class ShopScript : MonoBehaviour
 
 	public virtual void Update()
 	{
+		// Start builds what Update reads only after its first wait. The currency text is made last,
+		// with no wait in between, so once it is set the rest is set as well.
+		if (currencymesh == null)
+		{
+			return;
+		}
 		object value = PlayerPrefsManager.getValue("Currency");
 		// The currency text is redrawn only when the saved value changes, including changes from
 		// purchases made outside this script.

@@ -109,6 +109,8 @@ public class ShopAndServiceTests
 		PlayerPrefs.SetInt("ActivePowerupLevelFull", 21000);
 		game.Boot().Get<StateManager>().gameObject.AddComponent("ShopScript");
 		game.Wait(2);
+		// Its first frame reads only what Start has made.
+		Assert.DoesNotContain("Exception", game.Printed);
 		ShopScript shop = game.Get<ShopScript>();
 		// Bomb's rank, 2, stands on the Bomb row.
 		int bomb = System.Array.FindIndex(shop.AbilityTexts, t => t.name == "Bomb");
