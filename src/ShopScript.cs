@@ -1,7 +1,6 @@
 using System;
-using Boo.Lang.Runtime;
+using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 using Object = UnityEngine.Object;
 
 [Serializable]
@@ -29,7 +28,7 @@ public class ShopScript : MonoBehaviour
 
 	public GameObject CurrencyBox;
 
-	public global::System.Collections.ArrayList[] Stars;
+	public ArrayList[] Stars;
 
 	public GameObject StarOn;
 
@@ -93,7 +92,7 @@ public class ShopScript : MonoBehaviour
 		expanded = -1;
 	}
 
-	public virtual global::System.Collections.IEnumerator Start()
+	public virtual IEnumerator Start()
 	{
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 		{
@@ -101,51 +100,51 @@ public class ShopScript : MonoBehaviour
 		}
 		overlay = StateManager.overlayGO;
 		button = StateManager.buttonGO;
-		statemanager = (gameObject.GetComponent("StateManager") as StateManager);
-		cam = (GameObject.FindWithTag("SecondaryCamera").camera as Camera);
+		statemanager = gameObject.GetComponent("StateManager") as StateManager;
+		cam = GameObject.FindWithTag("SecondaryCamera").camera as Camera;
 		cam.enabled = true;
-		superparent = (GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3((float)0.5f, (float)0.5f, (float)0)), Quaternion.identity);
+		superparent = (GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0)), Quaternion.identity);
 		scroll = (ScrollBehavior)superparent.AddComponent("ScrollBehavior");
-		powersparent = (GameObject)Object.Instantiate(Resources.Load("PowerShop"), cam.ViewportToWorldPoint(new Vector3((float)0.5f, (float)0.5f, (float)0)), Quaternion.identity);
+		powersparent = (GameObject)Object.Instantiate(Resources.Load("PowerShop"), cam.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0)), Quaternion.identity);
 		powersparent.transform.parent = superparent.transform;
-		SUPER_MIN_Y = cam.transform.position.y + cam.orthographicSize / (float)5;
-		SUPER_MAX_Y = cam.transform.position.y + cam.orthographicSize * (float)2.5;
+		SUPER_MIN_Y = cam.transform.position.y + cam.orthographicSize / 5;
+		SUPER_MAX_Y = cam.transform.position.y + cam.orthographicSize * 2.5f;
 		scroll.SetMinMax(SUPER_MIN_Y, SUPER_MAX_Y);
-		DotShopText = (Object.Instantiate(overlay, Camera.main.ViewportToWorldPoint(new Vector3((float)0.5f, (float)0.9f, (float)1)), Quaternion.identity) as GameObject);
-		((SpriteRenderer)DotShopText.GetComponent(typeof(SpriteRenderer))).sprite = ((Resources.Load("Backgrounds/Shop/DotShopText", typeof(Sprite))) as Sprite);
-		statemanager.Scale(DotShopText, Camera.main.orthographicSize * 0.6f, (float)-1);
-		((SpriteRenderer)((SpriteRenderer)DotShopText.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 3;
-		CurrencyBox = (Object.Instantiate(overlay, Camera.main.ViewportToWorldPoint(new Vector3((float)0.975f, (float)0.99f, (float)1)), Quaternion.identity) as GameObject);
-		((SpriteRenderer)CurrencyBox.GetComponent(typeof(SpriteRenderer))).sprite = ((Resources.Load("Backgrounds/Shop/Currency", typeof(Sprite))) as Sprite);
-		statemanager.Scale(CurrencyBox, Camera.main.orthographicSize * 0.25f, (float)-1);
-		((SpriteRenderer)((SpriteRenderer)CurrencyBox.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 7;
-		powerstab = (Object.Instantiate(button, Camera.main.ViewportToWorldPoint(new Vector3((float)0.15f, (float)0.85f, (float)1)), Quaternion.identity) as GameObject);
-		((SpriteRenderer)powerstab.GetComponent(typeof(SpriteRenderer))).sprite = ((Resources.Load("Buttons/BackArrow", typeof(Sprite))) as Sprite);
-		statemanager.Scale(powerstab, (float)-1, Camera.main.orthographicSize * 0.05f);
-		powerstabbehavior = (powerstab.GetComponent("ButtonBehavior") as ButtonBehavior);
-		((SpriteRenderer)((SpriteRenderer)powerstab.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 3;
-		rmttab = (Object.Instantiate(button, Camera.main.ViewportToWorldPoint(new Vector3((float)0.45f, (float)0.85f, (float)1)), Quaternion.identity) as GameObject);
-		((SpriteRenderer)rmttab.GetComponent(typeof(SpriteRenderer))).sprite = ((Resources.Load("Buttons/BackArrow", typeof(Sprite))) as Sprite);
-		statemanager.Scale(rmttab, (float)-1, Camera.main.orthographicSize * 0.1f);
-		rmttabbehavior = (rmttab.GetComponent("ButtonBehavior") as ButtonBehavior);
-		((SpriteRenderer)((SpriteRenderer)rmttab.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 3;
-		sharetab = (Object.Instantiate(button, Camera.main.ViewportToWorldPoint(new Vector3((float)0.75f, (float)0.85f, (float)1)), Quaternion.identity) as GameObject);
-		((SpriteRenderer)sharetab.GetComponent(typeof(SpriteRenderer))).sprite = ((Resources.Load("Buttons/BackArrow", typeof(Sprite))) as Sprite);
-		statemanager.Scale(sharetab, (float)-1, Camera.main.orthographicSize * 0.07f);
-		sharetabbehavior = (sharetab.GetComponent("ButtonBehavior") as ButtonBehavior);
-		((SpriteRenderer)((SpriteRenderer)sharetab.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 3;
+		DotShopText = Object.Instantiate(overlay, Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.9f, 1)), Quaternion.identity) as GameObject;
+		((SpriteRenderer)DotShopText.GetComponent(typeof(SpriteRenderer))).sprite = Resources.Load("Backgrounds/Shop/DotShopText", typeof(Sprite)) as Sprite;
+		statemanager.Scale(DotShopText, Camera.main.orthographicSize * 0.6f, -1);
+		((SpriteRenderer)DotShopText.GetComponent(typeof(SpriteRenderer))).sortingOrder = 3;
+		CurrencyBox = Object.Instantiate(overlay, Camera.main.ViewportToWorldPoint(new Vector3(0.975f, 0.99f, 1)), Quaternion.identity) as GameObject;
+		((SpriteRenderer)CurrencyBox.GetComponent(typeof(SpriteRenderer))).sprite = Resources.Load("Backgrounds/Shop/Currency", typeof(Sprite)) as Sprite;
+		statemanager.Scale(CurrencyBox, Camera.main.orthographicSize * 0.25f, -1);
+		((SpriteRenderer)CurrencyBox.GetComponent(typeof(SpriteRenderer))).sortingOrder = 7;
+		powerstab = Object.Instantiate(button, Camera.main.ViewportToWorldPoint(new Vector3(0.15f, 0.85f, 1)), Quaternion.identity) as GameObject;
+		((SpriteRenderer)powerstab.GetComponent(typeof(SpriteRenderer))).sprite = Resources.Load("Buttons/BackArrow", typeof(Sprite)) as Sprite;
+		statemanager.Scale(powerstab, -1, Camera.main.orthographicSize * 0.05f);
+		powerstabbehavior = powerstab.GetComponent("ButtonBehavior") as ButtonBehavior;
+		((SpriteRenderer)powerstab.GetComponent(typeof(SpriteRenderer))).sortingOrder = 3;
+		rmttab = Object.Instantiate(button, Camera.main.ViewportToWorldPoint(new Vector3(0.45f, 0.85f, 1)), Quaternion.identity) as GameObject;
+		((SpriteRenderer)rmttab.GetComponent(typeof(SpriteRenderer))).sprite = Resources.Load("Buttons/BackArrow", typeof(Sprite)) as Sprite;
+		statemanager.Scale(rmttab, -1, Camera.main.orthographicSize * 0.1f);
+		rmttabbehavior = rmttab.GetComponent("ButtonBehavior") as ButtonBehavior;
+		((SpriteRenderer)rmttab.GetComponent(typeof(SpriteRenderer))).sortingOrder = 3;
+		sharetab = Object.Instantiate(button, Camera.main.ViewportToWorldPoint(new Vector3(0.75f, 0.85f, 1)), Quaternion.identity) as GameObject;
+		((SpriteRenderer)sharetab.GetComponent(typeof(SpriteRenderer))).sprite = Resources.Load("Buttons/BackArrow", typeof(Sprite)) as Sprite;
+		statemanager.Scale(sharetab, -1, Camera.main.orthographicSize * 0.07f);
+		sharetabbehavior = sharetab.GetComponent("ButtonBehavior") as ButtonBehavior;
+		((SpriteRenderer)sharetab.GetComponent(typeof(SpriteRenderer))).sortingOrder = 3;
 		PowersText = powersparent.transform.Find("PowersText").gameObject;
 		StarOn = overlay;
-		StarOnSprite = ((Resources.Load("Backgrounds/Shop/StarOn", typeof(Sprite))) as Sprite);
+		StarOnSprite = Resources.Load("Backgrounds/Shop/StarOn", typeof(Sprite)) as Sprite;
 		StarOff = overlay;
-		StarOffSprite = ((Resources.Load("Backgrounds/Shop/StarOff", typeof(Sprite))) as Sprite);
-		Stars = new global::System.Collections.ArrayList[]
+		StarOffSprite = Resources.Load("Backgrounds/Shop/StarOff", typeof(Sprite)) as Sprite;
+		Stars = new ArrayList[]
 		{
-			new global::System.Collections.ArrayList(),
-			new global::System.Collections.ArrayList(),
-			new global::System.Collections.ArrayList(),
-			new global::System.Collections.ArrayList(),
-			new global::System.Collections.ArrayList()
+			new ArrayList(),
+			new ArrayList(),
+			new ArrayList(),
+			new ArrayList(),
+			new ArrayList()
 		};
 		AbilityTexts = new GameObject[]
 		{
@@ -165,23 +164,23 @@ public class ShopScript : MonoBehaviour
 		};
 		PurchaseAbilitySprites = new Sprite[]
 		{
-			(Resources.Load("Backgrounds/Shop/1000Currency", typeof(Sprite))) as Sprite,
-			(Resources.Load("Backgrounds/Shop/3000Currency", typeof(Sprite))) as Sprite,
-			(Resources.Load("Backgrounds/Shop/9000Currency", typeof(Sprite))) as Sprite
+			Resources.Load("Backgrounds/Shop/1000Currency", typeof(Sprite)) as Sprite,
+			Resources.Load("Backgrounds/Shop/3000Currency", typeof(Sprite)) as Sprite,
+			Resources.Load("Backgrounds/Shop/9000Currency", typeof(Sprite)) as Sprite
 		};
 		nextranks = new Sprite[]
 		{
-			(Resources.Load("Ability/NextRanks/NextRankTextC", typeof(Sprite))) as Sprite,
-			(Resources.Load("Ability/NextRanks/NextRankTextB", typeof(Sprite))) as Sprite,
-			(Resources.Load("Ability/NextRanks/NextRankTextA", typeof(Sprite))) as Sprite
+			Resources.Load("Ability/NextRanks/NextRankTextC", typeof(Sprite)) as Sprite,
+			Resources.Load("Ability/NextRanks/NextRankTextB", typeof(Sprite)) as Sprite,
+			Resources.Load("Ability/NextRanks/NextRankTextA", typeof(Sprite)) as Sprite
 		};
 		nextrank = new GameObject[]
 		{
-			(GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3((float)100, (float)100, (float)0)), Quaternion.identity),
-			(GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3((float)100, (float)100, (float)0)), Quaternion.identity),
-			(GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3((float)100, (float)100, (float)0)), Quaternion.identity),
-			(GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3((float)100, (float)100, (float)0)), Quaternion.identity),
-			(GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3((float)100, (float)100, (float)0)), Quaternion.identity)
+			(GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3(100, 100, 0)), Quaternion.identity),
+			(GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3(100, 100, 0)), Quaternion.identity),
+			(GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3(100, 100, 0)), Quaternion.identity),
+			(GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3(100, 100, 0)), Quaternion.identity),
+			(GameObject)Object.Instantiate(overlay, cam.ViewportToWorldPoint(new Vector3(100, 100, 0)), Quaternion.identity)
 		};
 		int i = 0;
 		while (i < 5)
@@ -199,15 +198,14 @@ public class ShopScript : MonoBehaviour
 		// The stars and buttons are built only after a frame has passed, so they are placed after
 		// the ExpandPowerup calls above have moved the ability texts.
 		yield return new WaitForEndOfFrame();
-		int level = default(int);
 		// This one saved integer holds the rank of all five powers as decimal digits, and it is
 		// decoded per power by getPowerupLevel.
-		int levels = RuntimeServices.UnboxInt32(PlayerPrefsManager.getValue("ActivePowerupLevelFull"));
+		int levels = PlayerPrefsManager.toInt(PlayerPrefsManager.getValue("ActivePowerupLevelFull"));
 		i = 0;
 		while (i < 5)
 		{
-			GameObject temp = null;
-			level = getPowerupLevel(i, levels);
+			GameObject star = null;
+			int level = getPowerupLevel(i, levels);
 			// Stars are made only for powers with a level above zero, so Stars[i] stays empty at
 			// level 0. UpdatePowerup creates the three stars on the first purchase.
 			if (level > 0)
@@ -215,12 +213,12 @@ public class ShopScript : MonoBehaviour
 				int j = 0;
 				while (j < level)
 				{
-					temp = (GameObject)Object.Instantiate(StarOn, cam.ViewportToWorldPoint(new Vector3((float)(0.53f + (float)j * 0.062f), (float)(0.841f - (float)i * 0.173f), (float)1)), Quaternion.identity);
-					temp.transform.parent = powersparent.transform;
-					((SpriteRenderer)temp.GetComponent(typeof(SpriteRenderer))).sprite = StarOnSprite;
-					statemanager.Scale(temp, (float)-1, cam.orthographicSize * (float)0.049);
-					((SpriteRenderer)((SpriteRenderer)temp.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 4;
-					Stars[i].Add(temp);
+					star = (GameObject)Object.Instantiate(StarOn, cam.ViewportToWorldPoint(new Vector3(0.53f + j * 0.062f, 0.841f - i * 0.173f, 1)), Quaternion.identity);
+					star.transform.parent = powersparent.transform;
+					((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer))).sprite = StarOnSprite;
+					statemanager.Scale(star, -1, cam.orthographicSize * 0.049f);
+					((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer))).sortingOrder = 4;
+					Stars[i].Add(star);
 					j++;
 				}
 				j = 0;
@@ -228,39 +226,32 @@ public class ShopScript : MonoBehaviour
 				// the slots that follow.
 				while (j < 3 - level)
 				{
-					temp = (GameObject)Object.Instantiate(StarOff, cam.ViewportToWorldPoint(new Vector3((float)(0.53f + (float)(level + j) * 0.062f), (float)(0.841f - (float)i * 0.173f), (float)1)), Quaternion.identity);
-					temp.transform.parent = powersparent.transform;
-					((SpriteRenderer)temp.GetComponent(typeof(SpriteRenderer))).sprite = StarOffSprite;
-					statemanager.Scale(temp, (float)-1, cam.orthographicSize * (float)0.049);
-					((SpriteRenderer)((SpriteRenderer)temp.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 4;
-					Stars[i].Add(temp);
+					star = (GameObject)Object.Instantiate(StarOff, cam.ViewportToWorldPoint(new Vector3(0.53f + (level + j) * 0.062f, 0.841f - i * 0.173f, 1)), Quaternion.identity);
+					star.transform.parent = powersparent.transform;
+					((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer))).sprite = StarOffSprite;
+					statemanager.Scale(star, -1, cam.orthographicSize * 0.049f);
+					((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer))).sortingOrder = 4;
+					Stars[i].Add(star);
 					j++;
 				}
 			}
-			Component[] childColliders = AbilityTexts[i].GetComponentsInChildren(typeof(BoxCollider2D));
-			int colliderIndex = 0;
-			Component[] colliders = childColliders;
-			int colliderCount = colliders.Length;
-			while (colliderIndex < colliderCount)
+			foreach (BoxCollider2D boxCollider in AbilityTexts[i].GetComponentsInChildren(typeof(BoxCollider2D)))
 			{
-				BoxCollider2D boxCollider = colliders[colliderIndex] as BoxCollider2D;
 				// Only the children named Description and Description2 have their colliders halved
 				// in height. Other BoxCollider2D children keep their size.
 				if (boxCollider.gameObject.name == "Description" || boxCollider.gameObject.name == "Description2")
 				{
-					float halfHeight = boxCollider.size.y * 0.5f;
 					Vector2 size = boxCollider.size;
-					size.y = halfHeight;
+					size.y = boxCollider.size.y * 0.5f;
 					boxCollider.size = size;
 				}
-				colliderIndex++;
 			}
 			// Each entry starts as the shared button prefab and is replaced by its own instance.
 			// Until this line runs for an index, that entry still refers to the prefab.
-			PurchaseAbilityButtons[i] = (GameObject)Object.Instantiate(PurchaseAbilityButtons[i], cam.ViewportToWorldPoint(new Vector3((float)0.85f, (float)(0.841f - (float)i * 0.178f), (float)1)), Quaternion.identity);
+			PurchaseAbilityButtons[i] = (GameObject)Object.Instantiate(PurchaseAbilityButtons[i], cam.ViewportToWorldPoint(new Vector3(0.85f, 0.841f - i * 0.178f, 1)), Quaternion.identity);
 			PurchaseAbilityButtons[i].transform.parent = powersparent.transform;
-			statemanager.Scale(PurchaseAbilityButtons[i], (float)-1, cam.orthographicSize * (float)0.2);
-			((SpriteRenderer)((SpriteRenderer)PurchaseAbilityButtons[i].GetComponent(typeof(SpriteRenderer)))).sortingOrder = 4;
+			statemanager.Scale(PurchaseAbilityButtons[i], -1, cam.orthographicSize * 0.2f);
+			((SpriteRenderer)PurchaseAbilityButtons[i].GetComponent(typeof(SpriteRenderer))).sortingOrder = 4;
 			// A power at level 3 keeps the prefab's sprite, because none of these branches match.
 			if (level == 0)
 			{
@@ -275,14 +266,14 @@ public class ShopScript : MonoBehaviour
 				((SpriteRenderer)PurchaseAbilityButtons[i].GetComponent(typeof(SpriteRenderer))).sprite = PurchaseAbilitySprites[2];
 			}
 			// The buy button is parked off screen and only moved into view by ExpandPowerup.
-			PurchaseAbilityButtons[i].transform.position = new Vector2((float)1000, (float)1000);
-			oldcurrency = RuntimeServices.UnboxInt32(PlayerPrefsManager.getValue("Currency"));
+			PurchaseAbilityButtons[i].transform.position = new Vector2(1000, 1000);
+			oldcurrency = PlayerPrefsManager.toInt(PlayerPrefsManager.getValue("Currency"));
 			i++;
 		}
 		rmtparent = (GameObject)Resources.Load("RMTShop");
 		// The real-money section sits 2.2 camera half-heights below the centre, under the powers
 		// section, and is reached by scrolling.
-		rmtparent = (GameObject)Object.Instantiate(rmtparent, cam.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, (float)0)) + new Vector3((float)0, -cam.orthographicSize * (float)2.2, (float)0), Quaternion.identity);
+		rmtparent = (GameObject)Object.Instantiate(rmtparent, cam.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0)) + new Vector3(0, -cam.orthographicSize * 2.2f, 0), Quaternion.identity);
 		rmtparent.transform.parent = superparent.transform;
 		// The order of these buttons matters. Index n buys the product "dd.currency.(n+1)" in
 		// Update.
@@ -294,28 +285,28 @@ public class ShopScript : MonoBehaviour
 			rmtparent.transform.Find("32000").Find("Price").gameObject.GetComponent(typeof(ButtonBehavior)) as ButtonBehavior,
 			rmtparent.transform.Find("80000").Find("Price").gameObject.GetComponent(typeof(ButtonBehavior)) as ButtonBehavior
 		};
-		menusprite = ((Resources.Load("Buttons/BackArrow", typeof(Sprite))) as Sprite);
-		menubutton = (GameObject)Object.Instantiate(button, Camera.main.ViewportToWorldPoint(new Vector3((float)0, (float)1, (float)1)), Quaternion.identity);
+		menusprite = Resources.Load("Buttons/BackArrow", typeof(Sprite)) as Sprite;
+		menubutton = (GameObject)Object.Instantiate(button, Camera.main.ViewportToWorldPoint(new Vector3(0, 1, 1)), Quaternion.identity);
 		((SpriteRenderer)menubutton.GetComponent(typeof(SpriteRenderer))).sprite = menusprite;
-		statemanager.Scale(menubutton, (float)-1, Camera.main.orthographicSize * 0.07f);
-		menubehavior = (menubutton.GetComponent("ButtonBehavior") as ButtonBehavior);
-		((SpriteRenderer)((SpriteRenderer)menubutton.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 3;
+		statemanager.Scale(menubutton, -1, Camera.main.orthographicSize * 0.07f);
+		menubehavior = menubutton.GetComponent("ButtonBehavior") as ButtonBehavior;
+		((SpriteRenderer)menubutton.GetComponent(typeof(SpriteRenderer))).sortingOrder = 3;
 		font = (Font)Resources.Load("Fonts/FantasticParty");
 		currencytext = StateManager.textGO;
-		currencytext = (GameObject)Object.Instantiate(currencytext, Camera.main.ViewportToWorldPoint(new Vector3(0.96f, 0.99f, (float)1)), Quaternion.identity);
-		currencytext.transform.localScale = new Vector3((float)0.04f, (float)0.04f, (float)1);
-		currencymesh = (currencytext.GetComponent(typeof(TextMesh)) as TextMesh);
+		currencytext = (GameObject)Object.Instantiate(currencytext, Camera.main.ViewportToWorldPoint(new Vector3(0.96f, 0.99f, 1)), Quaternion.identity);
+		currencytext.transform.localScale = new Vector3(0.04f, 0.04f, 1);
+		currencymesh = currencytext.GetComponent(typeof(TextMesh)) as TextMesh;
 		currencymesh.font = font;
 		currencymesh.fontSize = 100;
-		((Component)currencymesh).renderer.sortingLayerName = "UI";
-		((Component)currencymesh).renderer.sortingOrder = 10;
+		currencymesh.renderer.sortingLayerName = "UI";
+		currencymesh.renderer.sortingOrder = 10;
 		currencymesh.anchor = TextAnchor.UpperRight;
 		currencymesh.alignment = TextAlignment.Right;
 		currencymesh.color = Color.white;
 		currencymesh.text = PlayerPrefsManager.getValue("Currency") + string.Empty;
 		// The menu collider is enlarged by 5% one frame later, once the button has been scaled.
 		yield return new WaitForEndOfFrame();
-		(menubutton.GetComponent(typeof(BoxCollider2D)) as BoxCollider2D).size = (menubutton.GetComponent(typeof(BoxCollider2D)) as BoxCollider2D).size * (float)1.05;
+		(menubutton.GetComponent(typeof(BoxCollider2D)) as BoxCollider2D).size = (menubutton.GetComponent(typeof(BoxCollider2D)) as BoxCollider2D).size * 1.05f;
 	}
 
 	public virtual int getPowerupLevel(int index, int levels)
@@ -323,7 +314,7 @@ public class ShopScript : MonoBehaviour
 		// Levels are packed one decimal digit per power, with index 0 as the most significant of
 		// five digits. Example: levels 12030 with index 1 gives 12030 / 10^3 = 12, and 12 % 10 =
 		// 2. A digit above 3 or a value with more than five digits is not rejected here.
-		levels = (int)(levels / Mathf.Pow((float)10, (float)(5 - index - 1)));
+		levels = (int)(levels / Mathf.Pow(10, 5 - index - 1));
 		levels %= 10;
 		return levels;
 	}
@@ -341,7 +332,7 @@ public class ShopScript : MonoBehaviour
 		}
 		else if (level == 1)
 		{
-			nextrank[index].transform.position = new Vector3(AbilityTexts[index].transform.position.x + 0.5f, AbilityTexts[index].transform.position.y + (float)2.35, (float)1);
+			nextrank[index].transform.position = new Vector3(AbilityTexts[index].transform.position.x + 0.5f, AbilityTexts[index].transform.position.y + 2.35f, 1);
 			if (index < 2)
 			{
 				((SpriteRenderer)nextrank[index].GetComponent(typeof(SpriteRenderer))).sprite = nextranks[0];
@@ -355,10 +346,10 @@ public class ShopScript : MonoBehaviour
 		{
 			((SpriteRenderer)nextrank[index].GetComponent(typeof(SpriteRenderer))).sprite = nextranks[0];
 		}
-		statemanager.Scale(nextrank[index], cam.orthographicSize, (float)-1);
+		statemanager.Scale(nextrank[index], cam.orthographicSize, -1);
 		if (level >= 3 || level <= 0)
 		{
-			nextrank[index].transform.position = new Vector3((float)1000, (float)1000);
+			nextrank[index].transform.position = new Vector3(1000, 1000);
 		}
 	}
 
@@ -369,59 +360,46 @@ public class ShopScript : MonoBehaviour
 	/// </summary>
 	public virtual void ExpandPowerup(int index)
 	{
-		int current = expanded;
-		if (current == index)
+		if (expanded == index)
 		{
 			return;
 		}
 		SUPER_MIN_Y -= expandamount;
 		expanded = index;
-		int level = getPowerupLevel(index, RuntimeServices.UnboxInt32(PlayerPrefsManager.getValue("ActivePowerupLevelFull")));
+		int level = getPowerupLevel(index, PlayerPrefsManager.toInt(PlayerPrefsManager.getValue("ActivePowerupLevelFull")));
 		NextRankSetup(index, level);
 		if (level > 0 && level < 3)
 		{
 			// This overrides the offset of 2.35 that NextRankSetup sets for level 1, using 2.75
 			// instead.
-			nextrank[index].transform.position = new Vector3(AbilityTexts[index].transform.position.x + 0.5f, AbilityTexts[index].transform.position.y + 2.75f, (float)1);
+			nextrank[index].transform.position = new Vector3(AbilityTexts[index].transform.position.x + 0.5f, AbilityTexts[index].transform.position.y + 2.75f, 1);
 		}
 		if (level < 3)
 		{
 			// The buy button is placed relative to the current scroll offset of superparent, so
 			// that it lines up with the row after scrolling.
-			PurchaseAbilityButtons[index].transform.position = cam.ViewportToWorldPoint(new Vector3(0.85f, (float)(0.841f - (float)index * 0.178f), (float)1)) + new Vector3(0, expandamount + superparent.transform.position.y - ((Component)cam).transform.position.y, (float)0);
+			PurchaseAbilityButtons[index].transform.position = cam.ViewportToWorldPoint(new Vector3(0.85f, 0.841f - index * 0.178f, 1)) + new Vector3(0, expandamount + superparent.transform.position.y - cam.transform.position.y, 0);
 		}
 		// Texts and stars from the expanded index upward shift up, while the parent shifts down by
 		// the same amount. The net effect is that only the rows below the expanded one move down
 		// to open a gap.
 		for (int i = index; i >= 0; i--)
 		{
-			float newY = AbilityTexts[i].transform.position.y + expandamount;
 			Vector3 position = AbilityTexts[i].transform.position;
-			position.y = newY;
+			position.y += expandamount;
 			AbilityTexts[i].transform.position = position;
-			global::System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(Stars[i]);
-			while (enumerator.MoveNext())
+			foreach (GameObject star in Stars[i])
 			{
-				object obj = enumerator.Current;
-				if (!(obj is GameObject))
-				{
-					obj = RuntimeServices.Coerce(obj, typeof(GameObject));
-				}
-				GameObject star = (GameObject)obj;
-				float starY = star.transform.position.y + expandamount;
 				Vector3 starPosition = star.transform.position;
-				starPosition.y = starY;
+				starPosition.y += expandamount;
 				star.transform.position = starPosition;
-				UnityRuntimeServices.Update(enumerator, star);
 			}
 		}
-		float textY = PowersText.transform.position.y + expandamount;
 		Vector3 textPosition = PowersText.transform.position;
-		textPosition.y = textY;
+		textPosition.y += expandamount;
 		PowersText.transform.position = textPosition;
-		float parentY = powersparent.transform.position.y - expandamount;
 		Vector3 parentPosition = powersparent.transform.position;
-		parentPosition.y = parentY;
+		parentPosition.y -= expandamount;
 		powersparent.transform.position = parentPosition;
 	}
 
@@ -435,45 +413,33 @@ public class ShopScript : MonoBehaviour
 		{
 			return;
 		}
-		float parentY = powersparent.transform.position.y + expandamount;
 		Vector3 parentPosition = powersparent.transform.position;
-		parentPosition.y = parentY;
+		parentPosition.y += expandamount;
 		powersparent.transform.position = parentPosition;
 		SUPER_MIN_Y += expandamount;
 		scroll.SetMinMax(SUPER_MIN_Y, SUPER_MAX_Y);
-		float textY = PowersText.transform.position.y - expandamount;
 		Vector3 textPosition = PowersText.transform.position;
-		textPosition.y = textY;
+		textPosition.y -= expandamount;
 		PowersText.transform.position = textPosition;
 		for (int i = 0; i <= expanded; i++)
 		{
-			float newY = AbilityTexts[i].transform.position.y - expandamount;
 			Vector3 position = AbilityTexts[i].transform.position;
-			position.y = newY;
+			position.y -= expandamount;
 			AbilityTexts[i].transform.position = position;
-			global::System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(Stars[i]);
-			while (enumerator.MoveNext())
+			foreach (GameObject star in Stars[i])
 			{
-				object obj = enumerator.Current;
-				if (!(obj is GameObject))
-				{
-					obj = RuntimeServices.Coerce(obj, typeof(GameObject));
-				}
-				GameObject star = (GameObject)obj;
-				float starY = star.transform.position.y - expandamount;
 				Vector3 starPosition = star.transform.position;
-				starPosition.y = starY;
+				starPosition.y -= expandamount;
 				star.transform.position = starPosition;
-				UnityRuntimeServices.Update(enumerator, star);
 			}
 		}
-		PurchaseAbilityButtons[expanded].transform.position = new Vector3((float)1000, (float)1000, (float)0);
+		PurchaseAbilityButtons[expanded].transform.position = new Vector3(1000, 1000, 0);
 		expanded = -1;
 	}
 
 	public virtual void UpdatePowerup(int i)
 	{
-		int level = getPowerupLevel(i, RuntimeServices.UnboxInt32(PlayerPrefsManager.getValue("ActivePowerupLevelFull")));
+		int level = getPowerupLevel(i, PlayerPrefsManager.toInt(PlayerPrefsManager.getValue("ActivePowerupLevelFull")));
 		if (level == 0)
 		{
 			((SpriteRenderer)PurchaseAbilityButtons[i].GetComponent(typeof(SpriteRenderer))).sprite = PurchaseAbilitySprites[0];
@@ -495,20 +461,20 @@ public class ShopScript : MonoBehaviour
 			GameObject star = null;
 			for (int j = 0; j < level; j++)
 			{
-				star = (GameObject)Object.Instantiate(StarOn, cam.ViewportToWorldPoint(new Vector3((float)(0.53f + (float)j * 0.062f), (float)(0.8f - (float)i * 0.173f), (float)1)) + new Vector3(0, expandamount + superparent.transform.position.y - ((Component)cam).transform.position.y, (float)0), Quaternion.identity);
+				star = (GameObject)Object.Instantiate(StarOn, cam.ViewportToWorldPoint(new Vector3(0.53f + j * 0.062f, 0.8f - i * 0.173f, 1)) + new Vector3(0, expandamount + superparent.transform.position.y - cam.transform.position.y, 0), Quaternion.identity);
 				star.transform.parent = powersparent.transform;
 				((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer))).sprite = StarOnSprite;
-				statemanager.Scale(star, (float)-1, cam.orthographicSize * (float)0.049);
-				((SpriteRenderer)((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 4;
+				statemanager.Scale(star, -1, cam.orthographicSize * 0.049f);
+				((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer))).sortingOrder = 4;
 				Stars[i].Add(star);
 			}
 			for (int k = 0; k < 3 - level; k++)
 			{
-				star = (GameObject)Object.Instantiate(StarOff, cam.ViewportToWorldPoint(new Vector3((float)(0.53f + (float)(level + k) * 0.062f), (float)(0.8f - (float)i * 0.173f), (float)1)) + new Vector3(0, expandamount + superparent.transform.position.y - ((Component)cam).transform.position.y, (float)0), Quaternion.identity);
+				star = (GameObject)Object.Instantiate(StarOff, cam.ViewportToWorldPoint(new Vector3(0.53f + (level + k) * 0.062f, 0.8f - i * 0.173f, 1)) + new Vector3(0, expandamount + superparent.transform.position.y - cam.transform.position.y, 0), Quaternion.identity);
 				star.transform.parent = powersparent.transform;
 				((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer))).sprite = StarOffSprite;
-				statemanager.Scale(star, (float)-1, cam.orthographicSize * (float)0.049);
-				((SpriteRenderer)((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 4;
+				statemanager.Scale(star, -1, cam.orthographicSize * 0.049f);
+				((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer))).sortingOrder = 4;
 				Stars[i].Add(star);
 			}
 		}
@@ -538,10 +504,10 @@ public class ShopScript : MonoBehaviour
 		object value = PlayerPrefsManager.getValue("Currency");
 		// The currency text is redrawn only when the saved value changes, including changes from
 		// purchases made outside this script.
-		if (!RuntimeServices.EqualityOperator(value, oldcurrency))
+		if (PlayerPrefsManager.toInt(value) != oldcurrency)
 		{
 			currencymesh.text = value + string.Empty;
-			oldcurrency = RuntimeServices.UnboxInt32(value);
+			oldcurrency = PlayerPrefsManager.toInt(value);
 		}
 		int buttonState = menubehavior.getButtonState();
 		string previousPowerup = default(string);
@@ -555,53 +521,35 @@ public class ShopScript : MonoBehaviour
 			statemanager.SetState(StateManager.MAIN_MENU);
 			for (int i = 0; i < 5; i++)
 			{
-				global::System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(Stars[i]);
-				while (enumerator.MoveNext())
+				foreach (GameObject star in Stars[i])
 				{
-					object obj = enumerator.Current;
-					if (!(obj is GameObject))
-					{
-						obj = RuntimeServices.Coerce(obj, typeof(GameObject));
-					}
-					GameObject star = (GameObject)obj;
 					Object.Destroy(star);
-					UnityRuntimeServices.Update(enumerator, star);
 				}
 			}
-			GameObject[] abilityTexts = AbilityTexts;
-			int j = 0;
-			int abilityTextCount = abilityTexts.Length;
-			while (j < abilityTextCount)
+			foreach (GameObject abilityText in AbilityTexts)
 			{
-				Object.Destroy(abilityTexts[j]);
-				j++;
+				Object.Destroy(abilityText);
 			}
-			GameObject[] purchaseAbilityButtons = PurchaseAbilityButtons;
-			int k = 0;
-			int purchaseButtonCount = purchaseAbilityButtons.Length;
-			while (k < purchaseButtonCount)
+			foreach (GameObject purchaseAbilityButton in PurchaseAbilityButtons)
 			{
-				Object.Destroy(purchaseAbilityButtons[k].gameObject);
-				k++;
+				Object.Destroy(purchaseAbilityButton.gameObject);
 			}
 			Object.Destroy(this);
 		}
 		buttonState = powerstabbehavior.getButtonState();
 		if (buttonState == ButtonBehavior.BUTTON_PUSHED)
 		{
-			float minY = scroll.MIN_Y;
-			Vector3 position = ((Component)scroll).transform.position;
-			position.y = minY;
-			((Component)scroll).transform.position = position;
+			Vector3 position = scroll.transform.position;
+			position.y = scroll.MIN_Y;
+			scroll.transform.position = position;
 		}
 		buttonState = rmttabbehavior.getButtonState();
 		if (buttonState == ButtonBehavior.BUTTON_PUSHED)
 		{
 			// This tab scrolls to a quarter of a camera half-height short of the maximum.
-			float maxY = scroll.MAX_Y - cam.orthographicSize / (float)4;
-			Vector3 position = ((Component)scroll).transform.position;
-			position.y = maxY;
-			((Component)scroll).transform.position = position;
+			Vector3 position = scroll.transform.position;
+			position.y = scroll.MAX_Y - cam.orthographicSize / 4;
+			scroll.transform.position = position;
 		}
 		buttonState = sharetabbehavior.getButtonState();
 		string[] powerupNames = new string[]
@@ -621,12 +569,7 @@ public class ShopScript : MonoBehaviour
 				// The inventory buys for whichever power is saved as "ActivePowerup". The pressed
 				// power is made active just for the purchase, and the previous choice is restored
 				// afterwards whether or not the purchase went through.
-				object storedPowerup = PlayerPrefsManager.getValue("ActivePowerup");
-				if (!(storedPowerup is string))
-				{
-					storedPowerup = RuntimeServices.Coerce(storedPowerup, typeof(string));
-				}
-				previousPowerup = (string)storedPowerup;
+				previousPowerup = (string)PlayerPrefsManager.getValue("ActivePowerup");
 				PlayerPrefsManager.setValue("ActivePowerup", powerupNames[index]);
 				// The next rank is powerupLevel + 1. Reaching 3 is the final rank, which hides the
 				// buy button.
@@ -638,7 +581,7 @@ public class ShopScript : MonoBehaviour
 					NextRankSetup(index, powerupLevel + 1);
 					if (powerupLevel + 1 == 3)
 					{
-						PurchaseAbilityButtons[index].transform.position = new Vector2((float)1000, (float)1000);
+						PurchaseAbilityButtons[index].transform.position = new Vector2(1000, 1000);
 					}
 				}
 				else
@@ -647,15 +590,10 @@ public class ShopScript : MonoBehaviour
 				}
 				PlayerPrefsManager.setValue("ActivePowerup", previousPowerup);
 			}
-			Component[] childButtons = AbilityTexts[index].GetComponentsInChildren(typeof(ButtonBehavior));
-			int buttonIndex = 0;
-			Component[] buttons = childButtons;
-			int buttonCount = buttons.Length;
-			while (buttonIndex < buttonCount)
+			foreach (ButtonBehavior rowButton in AbilityTexts[index].GetComponentsInChildren(typeof(ButtonBehavior)))
 			{
-				buttonBehavior = buttons[buttonIndex] as ButtonBehavior;
-				buttonBehavior.Active = true;
-				buttonState = buttonBehavior.getButtonState();
+				rowButton.Active = true;
+				buttonState = rowButton.getButtonState();
 				// A press does not count while the scroll is still moving at a speed of 0.1 or
 				// more, so that a drag is not taken as a tap. A press opens this row, and its buy
 				// button, in place of the row that was open.
@@ -665,7 +603,6 @@ public class ShopScript : MonoBehaviour
 					ExpandPowerup(index);
 					break;
 				}
-				buttonIndex++;
 			}
 			buttonBehavior = rmtbuttons[index];
 			buttonState = buttonBehavior.getButtonState();
@@ -673,7 +610,7 @@ public class ShopScript : MonoBehaviour
 			{
 				// The balance is read again before the purchase, so that the change made by the
 				// purchase is shown by the check at the top of Update.
-				oldcurrency = RuntimeServices.UnboxInt32(PlayerPrefsManager.getValue("Currency"));
+				oldcurrency = PlayerPrefsManager.toInt(PlayerPrefsManager.getValue("Currency"));
 				IAPManager.buyItem("dd.currency." + (index + 1));
 			}
 		}
