@@ -11,7 +11,7 @@ public class ComboManager : MonoBehaviour
 	public virtual void Start()
 	{
 		START_TIME = Time.time;
-		SPEED_INCREASE = (float)0;
+		SPEED_INCREASE = 0;
 		INCREASE_AMOUNT = 0.0006f;
 		consecutive = 0;
 		CONSECUTIVE_MIN = 5;
@@ -24,16 +24,16 @@ public class ComboManager : MonoBehaviour
 		INCREASE_PER_SECOND = 0.00043f;
 		TIME_CAP = 185;
 		BASE_SPEED = 0.013f;
-		CONTINUE_TIME = (float)0;
-		CONTINUE_MULT = (float)1;
+		CONTINUE_TIME = 0;
+		CONTINUE_MULT = 1;
 		CONTINUE_RESET = 0.4f;
-		CONTINUE_MAX = (float)13;
-		RESUME_TIME = (float)13;
-		pausedtime = (float)0;
-		startpause = (float)0;
+		CONTINUE_MAX = 13;
+		RESUME_TIME = 13;
+		pausedtime = 0;
+		startpause = 0;
 		isPaused = false;
-		chillfactor = (float)0;
-		powerupchillfactor = (float)0;
+		chillfactor = 0;
+		powerupchillfactor = 0;
 		resumed = false;
 	}
 	
@@ -68,7 +68,7 @@ public class ComboManager : MonoBehaviour
 	
 	public virtual void Continue()
 	{
-		CONTINUE_TIME = (float)13;
+		CONTINUE_TIME = CONTINUE_MAX;
 	}
 	
 	public virtual void addBadDot()
@@ -78,7 +78,7 @@ public class ComboManager : MonoBehaviour
 	public virtual float getScoreMultiplier()
 	{
 		// The multiplier grows by one for every 15 consecutive hits, e.g. 30 in a row gives 3.
-		return consecutive / (float)15 + 1;
+		return consecutive / 15f + 1;
 	}
 	
 	public virtual float getElapsed()
@@ -107,11 +107,9 @@ public class ComboManager : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		float accumulator = (float)0;
 		if(isPaused)
 		{
-			accumulator = (float)0;
-			fall = accumulator;
+			fall = 0;
 			return;
 		}
 		// This uses the previous frame's elapsed time. The minimum drops from 5 towards 0 as
@@ -120,7 +118,7 @@ public class ComboManager : MonoBehaviour
 		timeelapsed = Time.time - START_TIME;
 		// CONTINUE_TIME counts down from 13 seconds to 0. The multiplier rises from 1 - 0.4 = 0.6
 		// back to 1 as it runs out.
-		CONTINUE_TIME = Mathf.Max(CONTINUE_TIME - Time.deltaTime, (float)0);
+		CONTINUE_TIME = Mathf.Max(CONTINUE_TIME - Time.deltaTime, 0);
 		CONTINUE_MULT = 1 - CONTINUE_TIME / CONTINUE_MAX * CONTINUE_RESET;
 		if(resumed)
 		{
@@ -152,17 +150,17 @@ fall = (1-chillfactor)*(1-powerupchillfactor)*fall*CONTINUE_MULT;
 	
 	public float PixelsPerUnit;
 	
-	public float fall = (float)0;
+	public float fall = 0;
 	
-	public float timeelapsed = (float)0;
+	public float timeelapsed = 0;
 	
-	public float START_TIME = (float)0;
+	public float START_TIME = 0;
 	
-	public float TIME_CAP = (float)0;
+	public float TIME_CAP = 0;
 	
-	public float SPEED_INCREASE = (float)0;
+	public float SPEED_INCREASE = 0;
 	
-	public float INCREASE_AMOUNT = (float)0;
+	public float INCREASE_AMOUNT = 0;
 	
 	public int consecutive = 0;
 	
@@ -174,33 +172,33 @@ fall = (1-chillfactor)*(1-powerupchillfactor)*fall*CONTINUE_MULT;
 	
 	public int PENALTY_TIME = 0;
 	
-	public float PENALTY = (float)0;
+	public float PENALTY = 0;
 	
-	public float FAILURE_PENALTY = (float)0;
+	public float FAILURE_PENALTY = 0;
 	
 	public int PENALTY_DURATION = 0;
 	
-	public float INCREASE_PER_SECOND = (float)0;
+	public float INCREASE_PER_SECOND = 0;
 	
-	public float BASE_SPEED = (float)0;
+	public float BASE_SPEED = 0;
 	
-	public float CONTINUE_TIME = (float)0;
+	public float CONTINUE_TIME = 0;
 	
-	public float CONTINUE_MULT = (float)0;
+	public float CONTINUE_MULT = 0;
 	
-	public float CONTINUE_MAX = (float)0;
+	public float CONTINUE_MAX = 0;
 	
-	public float CONTINUE_RESET = (float)0;
+	public float CONTINUE_RESET = 0;
 	
-	public float RESUME_TIME = (float)0;
+	public float RESUME_TIME = 0;
 	
-	public float pausedtime = (float)0;
+	public float pausedtime = 0;
 	
-	public float startpause = (float)0;
+	public float startpause = 0;
 	
-	public float chillfactor = (float)0;
+	public float chillfactor = 0;
 	
-	public float powerupchillfactor = (float)0;
+	public float powerupchillfactor = 0;
 	
 	public bool isPaused = false;
 	
