@@ -347,19 +347,14 @@ public class DotBehavior : MonoBehaviour
 	public virtual void Update()
 	{
 		//get fall from combo manager, feed it in
-		float fall = (float)0;
-		fall = ComboManagerCallback.getFall();
+		float fall = ComboManagerCallback.getFall();
 		if (color == 100)
 			fall *= 1.5f;
 		if (fall != 0)
 		{
-			float f1;
-			f1 = transform.position.y - fall;
-			Vector3 v1 = transform.position;
-			float local1;
-			v1.y = (local1 = f1);			
-			Vector3 v2;
-			transform.position = (v2 = v1);
+			Vector3 position = transform.position;
+			position.y -= fall;
+			transform.position = position;
 		}
 
 		

@@ -28,20 +28,12 @@ public class DotEffectBehavior : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 			renderer.sortingLayerName = "Foreground";
 			//control position
-			float f1;
-			f1 = parent.gameObject.transform.position.y + renderer.bounds.extents.y * 0.75f + 0.07f;
-			Vector3 v1 = transform.position;
-			float local1;
-			v1.y = (local1 = f1);			
-			Vector3 v2;
-			transform.position = (v2 = v1);
-			float f2;
-			f2 = parent.gameObject.transform.position.x + 0.008f;
-			Vector3 v3 = transform.position;
-			float local2;
-			v3.x = (local2 = f2);			
-			Vector3 v4;
-			transform.position = (v4 = v3);
+			Vector3 position = transform.position;
+			position.y = parent.gameObject.transform.position.y + renderer.bounds.extents.y * 0.75f + 0.07f;
+			transform.position = position;
+			position = transform.position;
+			position.x = parent.gameObject.transform.position.x + 0.008f;
+			transform.position = position;
 		}
 		if (ID == TAP_DOT_TAP_EFFECT)
 		{
@@ -66,13 +58,9 @@ public class DotEffectBehavior : MonoBehaviour
 		float fall = combomanager.getFall();
 		if (id == SPEED_DOT_TRAIL_EFFECT)
 			fall *= 1.5f;
-		float f1;
-		f1 = transform.position.y - fall;
-		Vector3 v1 = transform.position;
-		float local1;
-		v1.y = (local1 = f1);
-		Vector3 v2;
-		transform.position = (v2 = v1);
+		Vector3 position = transform.position;
+		position.y -= fall;
+		transform.position = position;
 	}
 	
 	public virtual void OnBecameInvisible() 
