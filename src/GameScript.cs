@@ -131,7 +131,7 @@ public virtual IEnumerator Start () {
 	paused = false;
 	traceTextures = new Texture2D[]{Resources.Load("Trace/RedTrace") as Texture2D, Resources.Load("Trace/YellowTrace") as Texture2D, Resources.Load("Trace/BlueTrace") as Texture2D, Resources.Load("Trace/RainbowTrace") as Texture2D, Resources.Load("Trace/TraceBlack") as Texture2D};
 	
-	traceRenderer.renderer.material.mainTexture = traceTextures[4];
+	traceRenderer.renderer.material.mainTexture = traceTextures[(int)traceColor.erase];
 	traceRenderer.useWorldSpace = false;
 	traceLength = 0;
 	traceRenderer.SetWidth(0.2f, 0.2f);
@@ -142,7 +142,7 @@ public virtual IEnumerator Start () {
 	traceFall = false;
 	dottracecount = 0;
 	traceRenderer.renderer.sortingLayerName = "Foreground";
-	health = 3;
+	health = MAX_HEALTH;
 	healthsprites = new Sprite[]{Resources.Load("Health Bar/Heart1", typeof(Sprite)) as Sprite, Resources.Load("Health Bar/Heart1", typeof(Sprite)) as Sprite, Resources.Load("Health Bar/Heart1", typeof(Sprite)) as Sprite};
 	healthparents = new GameObject[]{Resources.Load("HeartParent") as GameObject, Resources.Load("HeartParent") as GameObject, Resources.Load("HeartParent") as GameObject};
 	healthparents = new GameObject[]{Instantiate(healthparents[0], Camera.main.ViewportToWorldPoint(new Vector3(0.08f, 0.04f, 1)), Quaternion.identity) as GameObject, Instantiate(healthparents[1], Camera.main.ViewportToWorldPoint(new Vector3(0.16f, 0.04f, 1)), Quaternion.identity) as GameObject, Instantiate(healthparents[2], Camera.main.ViewportToWorldPoint(new Vector3(0.24f, 0.04f, 1)), Quaternion.identity) as GameObject};
@@ -195,8 +195,7 @@ public virtual IEnumerator Start () {
 	scenepos = new float[3];
 	textobj = Resources.Load("Text") as GameObject;
 	currentAchieveOverlay = Instantiate(Resources.Load("CurrentAchieve"), Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 2, 1)), Quaternion.identity) as GameObject;
-	TextMesh tempmesh = null;
-	tempmesh = (currentAchieveOverlay.transform.Find("multiplytext")).gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
+	TextMesh tempmesh = (currentAchieveOverlay.transform.Find("multiplytext")).gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
 	tempmesh.renderer.sortingLayerName = "UI";
 	tempmesh.renderer.sortingOrder = 4;
 	tempmesh = (currentAchieveOverlay.transform.Find("xtext")).gameObject.GetComponent(typeof(TextMesh)) as TextMesh;
@@ -218,8 +217,7 @@ public virtual IEnumerator Start () {
 	tempmesh.renderer.sortingLayerName = "UI";
 	tempmesh.renderer.sortingOrder = 4;
 	tempmesh.text = WordWrap.ProcessString(achievementmanager.getAchievement2String(), wrapSize);
-	GameObject tempobj = null;
-	tempobj = (currentAchieveOverlay.transform.Find("RedDot")).gameObject;
+	GameObject tempobj = (currentAchieveOverlay.transform.Find("RedDot")).gameObject;
 	tempobj.renderer.sortingLayerName = "UI";
 	tempobj.renderer.sortingOrder = 4;
 	tempobj = (currentAchieveOverlay.transform.Find("YellowDot")).gameObject;
@@ -336,7 +334,7 @@ public virtual void CheckMouseUp() {
 					if (dotScript.color < 3) {
 						// This only marks which base colours appear, so the event receives the
 						// number of distinct colours (0–3), not dot counts.
-						colorCounts[(int)(dotScript.color)] = 1;
+						colorCounts[dotScript.color] = 1;
 					}
 				}
 				achievementmanager.handleEvent(AchievementManager.EVENT_CHAIN, toucheddots.Count, colorCounts[0] + colorCounts[1] + colorCounts[2]);
@@ -351,11 +349,11 @@ public virtual void CheckMouseUp() {
 			}
 			dotspopped += toucheddots.Count;
 		}
-		bool moprh = false;
+		bool morph = false;
 		bool chilled = false;
 		foreach (var dot in toucheddots) {
 			if ((dot as DotBehavior).morphdot) {
-				moprh = true;
+				morph = true;
 				break;
 			}
 			else if ((dot as DotBehavior).powerupchilled) {
@@ -363,11 +361,11 @@ public virtual void CheckMouseUp() {
 				break;
 			}
 		}
-		if (moprh) achievementmanager.handleEvent(AchievementManager.EVENT_MORPH_CHAIN, toucheddots.Count, 0);
+		if (morph) achievementmanager.handleEvent(AchievementManager.EVENT_MORPH_CHAIN, toucheddots.Count, 0);
 		else if (chilled) achievementmanager.handleEvent(AchievementManager.EVENT_CHILLED_CHAIN, toucheddots.Count, 0);
 		// Chains that contain a morph or chilled dot charge the power-up at 10% and score at 75%
 		// (below). Morph is checked first, so a chain with both counts as morph.
-		if (!moprh && !chilled) powerupmanager.UpdateFullness(score);
+		if (!morph && !chilled) powerupmanager.UpdateFullness(score);
 		else powerupmanager.UpdateFullness(score * 0.1f);
 		if (scoremanager != null) {
 			int count = toucheddots.Count;
@@ -376,7 +374,7 @@ public virtual void CheckMouseUp() {
 				Vector3 pos = new Vector3();
 				// The bonus popup appears at the last dot added to the chain.
 				if ((toucheddots[count] as DotBehavior) != null) pos = ((toucheddots[count] as DotBehavior).gameObject.renderer).transform.position; else pos = new Vector3(0.5f, 0.5f, 1);
-				if (moprh || chilled) scoremanager.UpdateScore(Mathf.RoundToInt(scoreUp * 0.75f), activecolor, pos);
+				if (morph || chilled) scoremanager.UpdateScore(Mathf.RoundToInt(scoreUp * 0.75f), activecolor, pos);
 				else scoremanager.UpdateScore(scoreUp, activecolor, pos);
 			}
 		}
@@ -411,8 +409,8 @@ public virtual IEnumerator Spawn() {
 		attempts--;
 	}
 	if (collisions == null) {
-		TempDot = (GameObject)Instantiate(dot, (Vector3)targetPos, Quaternion.identity);
-		TempDot.transform.localScale = (Vector3)new Vector2(DOT_RADIUS, DOT_RADIUS);
+		TempDot = (GameObject)Instantiate(dot, targetPos, Quaternion.identity);
+		TempDot.transform.localScale = new Vector2(DOT_RADIUS, DOT_RADIUS);
 		(TempDot.GetComponent("DotBehavior") as DotBehavior).SetCallback(this, combomanager, achievementmanager, soundmanager);
 		DotList.Add(TempDot);
 		DotScripts.Add((TempDot.GetComponent("DotBehavior") as DotBehavior));
@@ -585,7 +583,7 @@ public virtual IEnumerator GameOver() {
 					FlurryAgent.Instance.logEvent("Purchased a continue for " + (500 * Mathf.Pow(2, continues)));
 				}
 				
-				health = 3;
+				health = MAX_HEALTH;
 				powerupmanager.pause(true);
 				for (i = 0; i < MAX_HEALTH; i++) {
 					if ((healthbar[i].GetComponent(typeof(Animator)) as Animator).GetCurrentAnimatorStateInfo(0).IsName("Gone")){
@@ -701,7 +699,7 @@ public virtual void Update() {
 				if (activecolor != 4) {
 					if (activecolor == 200) 
 					{
-						traceRenderer.renderer.material.mainTexture = traceTextures[3];
+						traceRenderer.renderer.material.mainTexture = traceTextures[(int)traceColor.rainbow];
 					}
 					else if (activecolor >= 100) 
 					{
@@ -712,7 +710,7 @@ public virtual void Update() {
 						traceRenderer.renderer.material.mainTexture = traceTextures[activecolor];
 					}
 				} else {
-					traceRenderer.renderer.material.mainTexture = traceTextures[3];
+					traceRenderer.renderer.material.mainTexture = traceTextures[(int)traceColor.rainbow];
 				}
 			}
 			// No trace is drawn when the only touched dot is an ability dot (100 and up) or colour
@@ -737,12 +735,12 @@ public virtual void Update() {
 				Vector2 temp = (Vector2)tracePositions[i];
 				temp.y += tracefall;
 				tracePositions[i] = temp;
-				traceRenderer.SetPosition(i, (Vector3)temp);
+				traceRenderer.SetPosition(i, temp);
 			}
 		} else {
 			// Releasing the touch resets the trace. traceLength returns to 0, the number of
 			// points in it.
-			traceRenderer.renderer.material.mainTexture = traceTextures[4];
+			traceRenderer.renderer.material.mainTexture = traceTextures[(int)traceColor.erase];
 			traceRenderer.SetVertexCount(0);
 			traceLength = 0;
 			tracePositions.Clear();
@@ -778,10 +776,9 @@ public virtual void OnDestroy() {
 	if (!restarted) {
 		if (sky != null) (sky.GetComponent(typeof(Animator)) as Animator).speed = 100;
 		if (clouds != null) {
-			int temparg0 = 1;
-			Color temp3 = (clouds.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color;
-			temp3.a = temparg0;
-			(clouds.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = temp3;
+			Color cloudColor = (clouds.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color;
+			cloudColor.a = 1;
+			(clouds.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = cloudColor;
 			(clouds.GetComponent(typeof(Animator)) as Animator).speed = 100;
 		}
 		// The stars end only when the player leaves with health remaining.

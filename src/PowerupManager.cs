@@ -328,7 +328,7 @@ public class PowerupManager : MonoBehaviour
 	{
 		// Heal at full health (3) spends nothing. It only re-enables the button that Update
 		// disabled.
-		if (powerupname == "Heal" && gamescript.health == 3)
+		if (powerupname == "Heal" && gamescript.health == gamescript.MAX_HEALTH)
 			button.toggleActive(true);
 		else
 		{

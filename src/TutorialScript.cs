@@ -101,7 +101,7 @@ public class TutorialScript : GameScript
 
 		
 		//HEALTH BAR MANAGEMENT
-		health = 3;
+		health = MAX_HEALTH;
 		healthsprites = new Sprite[]{(Resources.Load ("Health Bar/Heart1", typeof(Sprite)) as Sprite),(Resources.Load ("Health Bar/Heart1", typeof(Sprite)) as Sprite),(Resources.Load ("Health Bar/Heart1", typeof(Sprite)) as Sprite)};
 		healthbar = new GameObject[]{(Resources.Load("HeartParent") as GameObject),
 			(Resources.Load("HeartParent") as GameObject),
@@ -386,7 +386,7 @@ public class TutorialScript : GameScript
 				StartCoroutine(Spawn());
 			// Health is held at 3 in stage 6 so missed dots never cost the player during the
 			// power-up lesson.
-			if(health<3) health = 3;
+			if(health<MAX_HEALTH) health = MAX_HEALTH;
 			if(powerupmanager.powerupamt ==0){
 				NextStage();
 				goodjobmesh.text = string.Empty;
