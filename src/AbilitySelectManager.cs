@@ -593,7 +593,7 @@ public class AbilitySelectManager : MonoBehaviour
 
             if (upgraded)
             {
-                pickupstar = ((PSManager)gameObject.GetComponent("PSManager")).pickupstar as GameObject;
+                pickupstar = ((PSManager)gameObject.GetComponent("PSManager")).pickupstar;
                 // The new rank is at least 1 here, so rank - 1 picks the star that was just lit
                 // and the effect plays on it.
                 pickupstar = (GameObject)Instantiate(pickupstar, rankstars[getPowerupLevel(powerchanged - 1) - 1].transform.position, Quaternion.Euler(-90, 0, 0));

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityScript.Lang;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Runs the equipped ability for one round. The meter is powerupamt out of POWERUP_FULL, and at
@@ -46,20 +43,20 @@ public class PowerupManager : MonoBehaviour
 		soundcontrol = (SoundManager)Camera.main.GetComponent("SoundManager");
 		// The ability name chooses the effect sprite, the icon and which routine Activate runs. It
 		// is expected to be one of Bomb, Heal, Chill, Shield or Morph.
-		powerupname = (string)RuntimeServices.Coerce(PlayerPrefsManager.getValue("ActivePowerup"), typeof(string));
+		powerupname = (string)PlayerPrefsManager.getValue("ActivePowerup");
 		// The saved level is used only when NewFirstTime equals 0. In every other case the ability
 		// plays at level 1.
-		if (RuntimeServices.EqualityOperator(PlayerPrefsManager.getValue("NewFirstTime"), (object)0))
+		if (PlayerPrefsManager.toInt(PlayerPrefsManager.getValue("NewFirstTime")) == 0)
 		{
-			poweruplevel = RuntimeServices.UnboxInt32(PlayerPrefsManager.getValue("ActivePowerupLevel"));
+			poweruplevel = PlayerPrefsManager.toInt(PlayerPrefsManager.getValue("ActivePowerupLevel"));
 		}
 		else
 		{
 			poweruplevel = 1;
 		}
 		powereffect = (GameObject)GameObject.Instantiate(Resources.Load("PowerEffectParent") as GameObject, Camera.main.ViewportToWorldPoint(new Vector3(.5f, .5f, 1)), Quaternion.identity);
-		powersprite = Resources.Load("PowerEffects/" + (object)powerupname + "Effect", typeof(Sprite)) as Sprite;
-		powerimage = (powereffect.transform.Find("PowerEffect") as Transform).gameObject;
+		powersprite = Resources.Load("PowerEffects/" + powerupname + "Effect", typeof(Sprite)) as Sprite;
+		powerimage = powereffect.transform.Find("PowerEffect").gameObject;
 		(powerimage.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = powersprite;
 		powerimage.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(.5f, 0, 1));
 		// The effect stays on the background layer until Activate moves it onto the UI layer.
@@ -77,11 +74,11 @@ public class PowerupManager : MonoBehaviour
 		}
 		abilitySprite = new Sprite[]
 		{
-			(Sprite)(Resources.Load("Ability/ASIcons/BombIcon", typeof(Sprite)) as Sprite),
-			(Sprite)(Resources.Load("Ability/ASIcons/HealIcon", typeof(Sprite)) as Sprite),
-			(Sprite)(Resources.Load("Ability/ASIcons/ChillIcon", typeof(Sprite)) as Sprite),
-			(Sprite)(Resources.Load("Ability/ASIcons/ShieldIcon", typeof(Sprite)) as Sprite),
-			(Sprite)(Resources.Load("Ability/ASIcons/MorphIcon", typeof(Sprite)) as Sprite)
+			Resources.Load("Ability/ASIcons/BombIcon", typeof(Sprite)) as Sprite,
+			Resources.Load("Ability/ASIcons/HealIcon", typeof(Sprite)) as Sprite,
+			Resources.Load("Ability/ASIcons/ChillIcon", typeof(Sprite)) as Sprite,
+			Resources.Load("Ability/ASIcons/ShieldIcon", typeof(Sprite)) as Sprite,
+			Resources.Load("Ability/ASIcons/MorphIcon", typeof(Sprite)) as Sprite
 		};
 		abilityButton = StateManager.buttonGO;
 		// Buttons are placed at viewport (2,2), which is off screen, to hide them. Update and
@@ -103,13 +100,13 @@ public class PowerupManager : MonoBehaviour
 		statemanager.Scale(abilityButton, -1, Camera.main.orthographicSize * .125f);
 
 		(secondButton.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = abilitySprite[index];
-		var secondAlpha = .5f; var secondColor = ((SpriteRenderer)secondButton.GetComponent(typeof(SpriteRenderer))).color; secondColor.a = secondAlpha; (secondButton.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = secondColor;
+		var secondColor = ((SpriteRenderer)secondButton.GetComponent(typeof(SpriteRenderer))).color; secondColor.a = .5f; (secondButton.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = secondColor;
 		secondButton.renderer.sortingLayerName = "UI";
 		secondButton.renderer.sortingOrder = 2;
 		statemanager.Scale(secondButton, -1, Camera.main.orthographicSize * .1f);
 
 		(fillButton.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = abilitySprite[index];
-		var fillAlpha = .75f; var fillColor = ((SpriteRenderer)fillButton.GetComponent(typeof(SpriteRenderer))).color; fillColor.a = fillAlpha; (fillButton.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = fillColor;
+		var fillColor = ((SpriteRenderer)fillButton.GetComponent(typeof(SpriteRenderer))).color; fillColor.a = .75f; (fillButton.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = fillColor;
 		fillButton.renderer.sortingLayerName = "UI";
 		fillButton.renderer.sortingOrder = 2;
 		statemanager.Scale(fillButton, -1, Camera.main.orthographicSize * .125f);
@@ -153,7 +150,7 @@ public class PowerupManager : MonoBehaviour
 
 	public virtual void Heal()
 	{
-		pickupheart = ((PSManager)gameObject.GetComponent("PSManager")).pickupheart as GameObject;
+		pickupheart = ((PSManager)gameObject.GetComponent("PSManager")).pickupheart;
 		pickupheart = (GameObject)GameObject.Instantiate(pickupheart, Camera.main.ViewportToWorldPoint(new Vector3(.5f, .1f, 1)), Quaternion.identity);
 		gamescript.ChangeHealth(1);
 		if (gamescript.achievementmanager != null)
@@ -201,13 +198,13 @@ public class PowerupManager : MonoBehaviour
 		for (; i < dots.Count; (dots[i] as DotBehavior).shield = true, i++)
 			(dots[i] as DotBehavior).SetDamage(0);
 		// Level 2 and above keep the shield for 3 seconds. Level 1 keeps it for 2.
-		float duration = new float();
+		float duration = 0;
 		if (poweruplevel >= 2)
 			duration = 3;
 		else
 			duration = 2;
 		yield return new WaitForSeconds(duration);
-		firewall = ((PSManager)gameObject.GetComponent("PSManager")).firewall as GameObject;
+		firewall = ((PSManager)gameObject.GetComponent("PSManager")).firewall;
 		firewall = (GameObject)GameObject.Instantiate(firewall, Camera.main.ViewportToWorldPoint(new Vector3(.5f, .15f, 1)), Quaternion.Euler(-90, 0, 0));
 		// Once the shield drops, untouched dots below world y 0 are removed along with the
 		// firewall effect.
@@ -244,7 +241,7 @@ public class PowerupManager : MonoBehaviour
 			}
 		}
 		(powerimage.GetComponent(typeof(Animator)) as Animator).SetTrigger("Activated");
-		float duration = new float();
+		float duration = 0;
 		if (poweruplevel >= 2)
 		{
 			combomanager.SetPowerupChillFactor(.75f);
@@ -271,11 +268,11 @@ public class PowerupManager : MonoBehaviour
 
 	public virtual IEnumerator Morph()
 	{
-		float duration = new float();
+		float duration = 0;
 		int cnt = 0;
 		DotEffectBehavior[] effects = (DotEffectBehavior[])FindObjectsOfType(typeof(DotEffectBehavior));
 		for (int j = effects.Length; cnt < j; cnt++)
-			Destroy(((DotEffectBehavior)effects[cnt]).gameObject as GameObject);
+			Destroy(effects[cnt].gameObject);
 
 		// Takes 100 off each of the colour counts, fast and tap included, once all dot effects have
 		// been destroyed.
@@ -397,7 +394,7 @@ public class PowerupManager : MonoBehaviour
 			// at 0.4 of full scale with alpha 0.4.
 			fillButton.transform.localScale = fullScales[0] * (powerupamt * 1.0f / POWERUP_FULL);
 
-			var alpha = powerupamt * 1.0f / POWERUP_FULL; var color = ((SpriteRenderer)fillButton.GetComponent(typeof(SpriteRenderer))).color; color.a = alpha; (fillButton.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = color;
+			var color = ((SpriteRenderer)fillButton.GetComponent(typeof(SpriteRenderer))).color; color.a = powerupamt * 1.0f / POWERUP_FULL; (fillButton.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = color;
 		}
 		// Between one and two charges, the second icon shows progress toward the second charge. At
 		// 150, for example, its scale is 0.75 and its alpha 0.375.
@@ -406,7 +403,7 @@ public class PowerupManager : MonoBehaviour
 			secondButton.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(.6675f, .08f, 1));
 			secondButton.transform.localScale = fullScales[1] * (powerupamt * 1.0f / (POWERUP_FULL * 2.0f));
 
-			var alpha = .5f * (powerupamt * 1.0f / (POWERUP_FULL * 2.0f)); var color = ((SpriteRenderer)secondButton.GetComponent(typeof(SpriteRenderer))).color; color.a = alpha; (secondButton.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = color;
+			var color = ((SpriteRenderer)secondButton.GetComponent(typeof(SpriteRenderer))).color; color.a = .5f * (powerupamt * 1.0f / (POWERUP_FULL * 2.0f)); (secondButton.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = color;
 		}
 
 		// A press is handled only when unpaused and alive, and only with at least one charge.

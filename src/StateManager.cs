@@ -378,7 +378,7 @@ public class StateManager : MonoBehaviour
 					// NewFirstTime other than 0 means the tutorial run just ended: the game-over
 					// screen is skipped, the flag cleared, and the state forced to IN_GAME so the
 					// IN_GAME branch below starts the real game in this same pass.
-					if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(PlayerPrefsManager.getValue ("NewFirstTime"), 0)) {
+					if (PlayerPrefsManager.toInt(PlayerPrefsManager.getValue ("NewFirstTime")) == 0) {
 						Debug.Log ("GAMEOVER");
 						Destroy (gameObject.GetComponent ("GameScript"));
 						gameObject.AddComponent ("GameOverScript");
@@ -392,7 +392,7 @@ public class StateManager : MonoBehaviour
 					gameObject.AddComponent("MenuScript");
 				}
                 if (current_state == ABILITY_SELECT) {
-					if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(PlayerPrefsManager.getValue("NewFirstTime"), 0)){
+					if(PlayerPrefsManager.toInt(PlayerPrefsManager.getValue("NewFirstTime")) == 0){
 						gameObject.AddComponent ("AbilitySelectManager");
 					}else{
 						// Tutorial players skip ability select; the IN_GAME branch right after
@@ -401,7 +401,7 @@ public class StateManager : MonoBehaviour
 					}
 				}
                 if (current_state == IN_GAME) {
-					if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(PlayerPrefsManager.getValue ("NewFirstTime"), 0)) {
+					if (PlayerPrefsManager.toInt(PlayerPrefsManager.getValue ("NewFirstTime")) == 0) {
 						gameObject.AddComponent ("GameScript");
 					} else {
 						// The tutorial always runs with the Bomb power active.
@@ -446,7 +446,7 @@ public class StateManager : MonoBehaviour
 			if(current_state == IN_GAME){
 				// GameScript must be present whenever the state is IN_GAME outside the tutorial,
 				// since it is cast and dereferenced without a null check.
-				if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(PlayerPrefsManager.getValue("NewFirstTime"), 0) && !((GameScript)gameObject.GetComponent(typeof(GameScript))).continuescreen){
+				if(PlayerPrefsManager.toInt(PlayerPrefsManager.getValue("NewFirstTime")) == 0 && !((GameScript)gameObject.GetComponent(typeof(GameScript))).continuescreen){
 					// The pause menu is added only if the game is not already paused, so returning
 					// to the app never stacks a second menu.
 					if(!((GameScript)gameObject.GetComponent(typeof(GameScript))).paused) {
