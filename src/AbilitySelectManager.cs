@@ -169,9 +169,8 @@ public class AbilitySelectManager : MonoBehaviour
         upgradestab.GetComponent<SpriteRenderer>().sortingOrder = 3;
         // The shop tab is drawn at 60% alpha so it reads as the tab that is not selected, beside
         // the Powers tab.
-        float a = .6f;
         Color oldcolor = upgradestab.GetComponent<SpriteRenderer>().color;
-        oldcolor.a = a;
+        oldcolor.a = .6f;
         upgradestab.GetComponent<SpriteRenderer>().color = oldcolor;
 
         nextrank = (GameObject)Instantiate(StateManager.overlayGO, Camera.main.ViewportToWorldPoint(new Vector3(.5f, .685f, 1)), Quaternion.identity);

@@ -16,20 +16,19 @@ public partial class InfoMenu : MonoBehaviour {
 		backoverlay = StateManager.overlayGO;
 		backoverlay = Instantiate(backoverlay, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		((SpriteRenderer)backoverlay.GetComponent(typeof(SpriteRenderer))).sprite = Resources.Load("Backgrounds/Shop/RMTOverlay/DarkScreenOverlay", typeof(Sprite)) as Sprite;
-		float alpha = 1;
 		Color tempColor = ((SpriteRenderer)backoverlay.GetComponent(typeof(SpriteRenderer))).color;
-		tempColor.a = alpha;
+		tempColor.a = 1;
 		((SpriteRenderer)backoverlay.GetComponent(typeof(SpriteRenderer))).color = tempColor;
 		statemanager.Scale(backoverlay, Camera.main.orthographicSize, Camera.main.orthographicSize);
 		
-		((SpriteRenderer)((SpriteRenderer)backoverlay.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 2;
+		((SpriteRenderer)backoverlay.GetComponent(typeof(SpriteRenderer))).sortingOrder = 2;
 		
 		infooverlay = StateManager.overlayGO;
 		infooverlay = Instantiate(infooverlay, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		((SpriteRenderer)infooverlay.GetComponent(typeof(SpriteRenderer))).sprite = Resources.Load("Backgrounds/InfoScreen", typeof(Sprite)) as Sprite;
 		statemanager.Scale(infooverlay, -1, Camera.main.orthographicSize);
 		
-		((SpriteRenderer)((SpriteRenderer)infooverlay.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 3;
+		((SpriteRenderer)infooverlay.GetComponent(typeof(SpriteRenderer))).sortingOrder = 3;
 		
 		//Menu button
 		menusprite = Resources.Load("Buttons/BackArrow", typeof(Sprite)) as Sprite;
@@ -38,15 +37,14 @@ public partial class InfoMenu : MonoBehaviour {
 		((SpriteRenderer)menubutton.GetComponent(typeof(SpriteRenderer))).sprite = menusprite;
 		statemanager.Scale(menubutton, -1, Camera.main.orthographicSize * 0.07f);
 		menubehavior = menubutton.GetComponent("ButtonBehavior") as ButtonBehavior;
-		((SpriteRenderer)((SpriteRenderer)menubutton.GetComponent(typeof(SpriteRenderer)))).sortingOrder = 4;
+		((SpriteRenderer)menubutton.GetComponent(typeof(SpriteRenderer))).sortingOrder = 4;
 		
 		//Waits for the end of frame to change boxcollider
 		//Boxcollider is too small by default, checked it, can't find where
 		//it's changed exactly.
 		
 		yield return new WaitForEndOfFrame();
-		((BoxCollider2D)((BoxCollider2D)(menubutton.GetComponent(typeof(BoxCollider2D))))).size = ((BoxCollider2D)((BoxCollider2D)(menubutton.GetComponent(typeof(BoxCollider2D)))))
-			.size * 1.05f;
+		((BoxCollider2D)menubutton.GetComponent(typeof(BoxCollider2D))).size = ((BoxCollider2D)menubutton.GetComponent(typeof(BoxCollider2D))).size * 1.05f;
 	}
 	
 	public virtual void Update() {

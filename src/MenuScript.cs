@@ -74,7 +74,7 @@ public class MenuScript : MonoBehaviour {
 		((Animator)clouds.GetComponent(typeof(Animator))).speed = 1.0f;
 		((Animator)stars.GetComponent(typeof(Animator))).SetTrigger("End");
 		((Animator)stars.GetComponent(typeof(Animator))).speed = 1.0f;
-		RuntimeAnimatorController AC = (RuntimeAnimatorController)Resources.Load("Animations/Menu/TapToPlay", typeof(RuntimeAnimatorController)) as RuntimeAnimatorController;
+		RuntimeAnimatorController AC = Resources.Load("Animations/Menu/TapToPlay", typeof(RuntimeAnimatorController)) as RuntimeAnimatorController;
 		
 		playbutton = StateManager.buttonGO;
 		// The viewport x and y run from 0 to 1 across the screen. A z of 1 places the object one
@@ -95,7 +95,7 @@ public class MenuScript : MonoBehaviour {
 		logo.transform.parent = logoparent.transform;
 		// The Animator must exist before the controller is assigned and Fall is triggered.
 		logo.AddComponent(typeof(Animator));
-		AC = (RuntimeAnimatorController)Resources.Load("Animations/Menu/Logo", typeof(RuntimeAnimatorController)) as RuntimeAnimatorController;
+		AC = Resources.Load("Animations/Menu/Logo", typeof(RuntimeAnimatorController)) as RuntimeAnimatorController;
 		((Animator) logo.GetComponent(typeof(Animator))).runtimeAnimatorController = AC;
 		((Animator) logo.GetComponent(typeof(Animator))).SetTrigger("Fall");
 		

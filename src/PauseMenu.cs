@@ -212,7 +212,7 @@ public class PauseMenu : MonoBehaviour
 		achievemeshs [2].text = WordWrap.ProcessString (Achievements.getAchievement2String (), wrapSize);
 
         bulletsprites = new Sprite[] { Resources.Load("Dots/RedDot", typeof(Sprite)) as Sprite, Resources.Load("Dots/YellowDot", typeof(Sprite)) as Sprite, Resources.Load("Dots/BlueDot", typeof(Sprite)) as Sprite };
-        bulletpoints = new GameObject[] { Instantiate(StateManager.overlayGO as GameObject, Camera.main.ViewportToWorldPoint(new Vector3(2f, 2f, 1f)), Quaternion.identity) as GameObject, Instantiate(StateManager.overlayGO as GameObject, Camera.main.ViewportToWorldPoint(new Vector3(2f, 2f, 1f)), Quaternion.identity) as GameObject, Instantiate(StateManager.overlayGO as GameObject, Camera.main.ViewportToWorldPoint(new Vector3(2f, 2f, 1f)), Quaternion.identity) as GameObject };
+        bulletpoints = new GameObject[] { Instantiate(StateManager.overlayGO, Camera.main.ViewportToWorldPoint(new Vector3(2f, 2f, 1f)), Quaternion.identity) as GameObject, Instantiate(StateManager.overlayGO, Camera.main.ViewportToWorldPoint(new Vector3(2f, 2f, 1f)), Quaternion.identity) as GameObject, Instantiate(StateManager.overlayGO, Camera.main.ViewportToWorldPoint(new Vector3(2f, 2f, 1f)), Quaternion.identity) as GameObject };
         for (int i = 0; i < 3; i++)
         {
             bulletpoints[i].GetComponent<SpriteRenderer>().sprite = bulletsprites[i];
