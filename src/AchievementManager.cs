@@ -60,11 +60,11 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 		this.strings = new string[][]{ new string[]{ "Score 10,000 points", "Score 15,000 points with only two dot combos", "Score 140,000 points", "Score 80,000 points with only two-dot combos", "Score 100,000 points before dots reach the bottom half", "Score 150,000 points before tapping fast dots", "Score 250,000 points before using a Power", "Score 500,000 points", "Score 300,000 points before dots reach the bottom half", "Score 800,000 points", "Score 500,000 points before tapping fast dots", "Score 1,500,000 points before using a Power", "Score 1,000,000 points before dots reach the bottom half", "Score 1,000,000 points with only two dot combos", "Score 4,000,000 points" }, new string[]{ "Connect two colors with a Combo Dot", "Connect three colors with a Combo Dot", "Get an 8 combo before using a Power", "Get a 9 combo before using a Power", "Get a 10 combo before using a Power", "Get three 7-combos in one game", "Get three 9 combos in one game", "Combo three colors using Combo Dots twice", "Get a 12 combo before using a Power", "Get six 9 combos in one game", "Get a 14 combo" }, new string[]{ "Survive 50 seconds", "Survive 80 seconds", "Survive 110 seconds", "Survive 120 seconds with only one heart", "Survive 180 seconds" }, new string[]{ "Use your Power", "Use your Power twice", "Use your Power three times", "Heal 4 times in one game", "Shield through 20 dots", "Clear 50 dots with Bomb", "Get an 11 combo while Chill is active", "Use your power five times", "Heal 8 times in one game", "Shield through 60 dots", "Connect 200 Morph dots in one game", "Clear 150 dots with Bomb" }, new string[]{ "Use a Continue", "Use two Continues" }, new string[]{ "Clear 3 tap dots in one game", "Clear 6 tap dots in one game", "Clear 150 fast dots", "Clear 100 tap dots" } };
 		UnityEngine.Debug.Log("(" + this.current[0][0] + "," + this.current[0][1] + ") (" + this.current[1][0] + "," + this.current[1][1] + ") (" + this.current[2][0] + "," + this.current[2][1] + ")");
 		// The completion overlay is created once and reused for every unlock via its "Go" trigger.
-		this.completeOverlay = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(StateManager.overlayGO, new UnityEngine.Vector3(0, 10, 0), UnityEngine.Quaternion.identity)));
-		((UnityEngine.SpriteRenderer)(this.completeOverlay.GetComponent(typeof(UnityEngine.SpriteRenderer)))).sprite = ((UnityEngine.Sprite)(UnityEngine.Resources.Load("Backgrounds/AchievementComplete", typeof(UnityEngine.Sprite))));
-		((StateManager)(this.gameObject.GetComponent("StateManager"))).Scale(this.completeOverlay, ((UnityEngine.Camera.main.orthographicSize * 0.8f)), -1);
+		this.completeOverlay = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(StateManager.overlayGO, new UnityEngine.Vector3(0, 10, 0), UnityEngine.Quaternion.identity);
+		((UnityEngine.SpriteRenderer)this.completeOverlay.GetComponent(typeof(UnityEngine.SpriteRenderer))).sprite = (UnityEngine.Sprite)UnityEngine.Resources.Load("Backgrounds/AchievementComplete", typeof(UnityEngine.Sprite));
+		((StateManager)this.gameObject.GetComponent("StateManager")).Scale(this.completeOverlay, UnityEngine.Camera.main.orthographicSize * 0.8f, -1);
 		this.completeOverlay.AddComponent(typeof(UnityEngine.Animator));
-		(((UnityEngine.Animator)(this.completeOverlay.GetComponent(typeof(UnityEngine.Animator))))).runtimeAnimatorController = ((UnityEngine.RuntimeAnimatorController)(UnityEngine.Resources.Load("Animations/Achievements/AchievementComplete", typeof(UnityEngine.RuntimeAnimatorController))));
+		((UnityEngine.Animator)this.completeOverlay.GetComponent(typeof(UnityEngine.Animator))).runtimeAnimatorController = (UnityEngine.RuntimeAnimatorController)UnityEngine.Resources.Load("Animations/Achievements/AchievementComplete", typeof(UnityEngine.RuntimeAnimatorController));
 		AchievementManager.COMPLETED = false;
 	}
 
@@ -376,7 +376,7 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 			if (intparameter >= 9) this.ninePlusCombos++;
 			// Records the score at the first chain longer than two dots, which is where "only
 			// two-dot combos" runs end.
-			if (intparameter > 2 && this.scoreWithTwoChains == -1) this.scoreWithTwoChains = (int)((ScoreManager)(UnityEngine.Camera.main.GetComponent(typeof(ScoreManager)))).GetScore();
+			if (intparameter > 2 && this.scoreWithTwoChains == -1) this.scoreWithTwoChains = (int)((ScoreManager)UnityEngine.Camera.main.GetComponent(typeof(ScoreManager))).GetScore();
 		}
 		else if (eventType == AchievementManager.EVENT_MISS) {
 			this.hearts--;
@@ -422,11 +422,11 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 			InventoryManager.Increment("totaltimeplayed", UnityEngine.Mathf.RoundToInt(this.gameTime));
 			// Currency is 1.6 times the dots chained, rounded. For example, 50 dots gives 80
 			// currency.
-			var currencyEarned = this.totalChains;
-			var finalEarned = UnityEngine.Mathf.RoundToInt(1.6f * currencyEarned);
-			InventoryManager.Increment("totalcurrencyearned", finalEarned);
-			InventoryManager.Increment("totaldotspopped", currencyEarned);
-			InventoryManager.Increment("Currency", finalEarned);
+			var dotsPopped = this.totalChains;
+			var currencyEarned = UnityEngine.Mathf.RoundToInt(1.6f * dotsPopped);
+			InventoryManager.Increment("totalcurrencyearned", currencyEarned);
+			InventoryManager.Increment("totaldotspopped", dotsPopped);
+			InventoryManager.Increment("Currency", currencyEarned);
 			this.gameover = true;
 			UnityEngine.Debug.Log("Gameover = true");
 		}
@@ -454,7 +454,7 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 		}
 		else if (eventType == AchievementManager.EVENT_DOT_POSITION) {
 			this.lowestDot = UnityEngine.Mathf.Min(this.lowestDot, floatparameter);
-			if (!(this.lowestDot >= -1) && this.scoreBeforeLowDot == -1) this.scoreBeforeLowDot = (int)((ScoreManager)(UnityEngine.Camera.main.GetComponent(typeof(ScoreManager)))).GetScore();
+			if (!(this.lowestDot >= -1) && this.scoreBeforeLowDot == -1) this.scoreBeforeLowDot = (int)((ScoreManager)UnityEngine.Camera.main.GetComponent(typeof(ScoreManager))).GetScore();
 		}
 		this.checkAchievements();
 	}
@@ -470,7 +470,7 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 				// After game over, the final game time is used. During play, the live elapsed time
 				// from ComboManager is used.
 				if (this.gameover) elapsed = this.gameTime;
-				else elapsed = ((ComboManager)(UnityEngine.Camera.main.GetComponent("ComboManager"))).getElapsed();
+				else elapsed = ((ComboManager)UnityEngine.Camera.main.GetComponent("ComboManager")).getElapsed();
 				if (this.gameTime > this.times[specific] || !this.gameover && !(elapsed <= this.times[specific])) {
 					if (specific == AchievementManager.TIME_120_ONE_HEART && !(this.maxTimeAtOneHeart < 120)) this.unlockAchievement(i);
 					else if (specific != AchievementManager.TIME_120_ONE_HEART) this.unlockAchievement(i);
@@ -480,7 +480,7 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 				// The score test passes on the final score after game over, or on the live score
 				// during play. The variants below add a "before X" rule: X never happened, or the
 				// score captured when it first happened already reached the threshold.
-				if (this.gameScore >= this.scores[specific] || !this.gameover && !(((ScoreManager)(UnityEngine.Camera.main.GetComponent("ScoreManager"))).GetScore() <= this.scores[specific])) {
+				if (this.gameScore >= this.scores[specific] || !this.gameover && !(((ScoreManager)UnityEngine.Camera.main.GetComponent("ScoreManager")).GetScore() <= this.scores[specific])) {
 					if (specific == AchievementManager.SCORE_150k_NO_FAST) {
 						if (this.scoreBeforeFastDot >= 150000 || this.fastDotsCompleted == 0) this.unlockAchievement(i);
 					}
@@ -582,7 +582,7 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 		// The overlay animation plays once per slot per game, even though this method can be
 		// called on every later event.
 		if (!this.complete[index]) {
-			((UnityEngine.Animator)(this.completeOverlay.GetComponent(typeof(UnityEngine.Animator)))).SetTrigger("Go");
+			((UnityEngine.Animator)this.completeOverlay.GetComponent(typeof(UnityEngine.Animator))).SetTrigger("Go");
 			this.complete[index] = true;
 		}
 		// Before game over, unlocking only shows the animation. Submitting, recording the bit and
@@ -612,11 +612,11 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 				for (; tempachievements > 0; tempachievements >>= 1) achieved++;
 				// Because the test is >=, the first category reaching the lowest ratio wins a tie.
 				// For example, score at 2/15 (0.133) beats shop at 1/2 (0.5).
-				if ((((achieved * 1.0f) / this.strings[i].Length)) >= softest) continue;
+				if (achieved * 1.0f / this.strings[i].Length >= softest) continue;
 				// Goals unlock in list order, so the count of finished goals equals the index of
 				// the next unfinished goal.
 				tempSpecific = achieved;
-				softest = (((achieved * 1.0f) / this.strings[i].Length));
+				softest = achieved * 1.0f / this.strings[i].Length;
 				tempCategory = i;
 			}
 		}

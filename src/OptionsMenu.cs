@@ -50,17 +50,17 @@ public class OptionsMenu : MonoBehaviour
         // them being null until then.
         optionsparent = (GameObject)Instantiate(optionsparent, Camera.main.ViewportToWorldPoint(new Vector3(.5f, .5f, 1)), Quaternion.identity);
 
-        leaderbutton = optionsparent.transform.Find("Leaderboard").gameObject as GameObject;
+        leaderbutton = optionsparent.transform.Find("Leaderboard").gameObject;
         leaderboardmesh = leaderbutton.GetComponent("TextMesh") as TextMesh;
         leaderboardmesh.renderer.sortingLayerName = "UI";
         leaderboardmesh.renderer.sortingOrder = 2;
         leaderboardmesh.transform.localScale = new Vector3(0.1f, 0.1f, 1);
-        objectivesbutton = optionsparent.transform.Find("Objectives").gameObject as GameObject;
+        objectivesbutton = optionsparent.transform.Find("Objectives").gameObject;
         objectivesmesh = objectivesbutton.GetComponent("TextMesh") as TextMesh;
         objectivesmesh.renderer.sortingLayerName = "UI";
         objectivesmesh.renderer.sortingOrder = 2;
         objectivesmesh.transform.localScale = new Vector3(0.1f, 0.1f, 1);
-        creditsbutton = optionsparent.transform.Find("Credits").gameObject as GameObject;
+        creditsbutton = optionsparent.transform.Find("Credits").gameObject;
         creditsmesh = creditsbutton.GetComponent("TextMesh") as TextMesh;
         creditsmesh.renderer.sortingLayerName = "UI";
         creditsmesh.renderer.sortingOrder = 2;
@@ -83,17 +83,17 @@ public class OptionsMenu : MonoBehaviour
         // are set as well.
         if (creditsbutton == null)
             return;
-        ButtonBehavior temp = leaderbutton.GetComponent("ButtonBehavior") as ButtonBehavior;
-        if (temp.getButtonState() == ButtonBehavior.BUTTON_PUSHED)
+        ButtonBehavior button = leaderbutton.GetComponent("ButtonBehavior") as ButtonBehavior;
+        if (button.getButtonState() == ButtonBehavior.BUTTON_PUSHED)
             GCManager.showLeaderBoard();
-        temp = objectivesbutton.GetComponent("ButtonBehavior") as ButtonBehavior;
-        if (temp.getButtonState() == ButtonBehavior.BUTTON_PUSHED)
+        button = objectivesbutton.GetComponent("ButtonBehavior") as ButtonBehavior;
+        if (button.getButtonState() == ButtonBehavior.BUTTON_PUSHED)
         {
             statemanager.SetState(StateManager.STAT_SCREEN);
             Destroy(this);
         }
-        temp = creditsbutton.GetComponent("ButtonBehavior") as ButtonBehavior;
-        if (temp.getButtonState() == ButtonBehavior.BUTTON_PUSHED)
+        button = creditsbutton.GetComponent("ButtonBehavior") as ButtonBehavior;
+        if (button.getButtonState() == ButtonBehavior.BUTTON_PUSHED)
         {
             statemanager.SetState(StateManager.INFO_SCREEN);
             Destroy(this);

@@ -21,9 +21,9 @@ using UnityEngine;
 	       
 	        // Disabling every BoxCollider2D happens before the overlay is instantiated, so the
 	        // overlay's own colliders stay enabled.
-	        var _Colliders2DArray = FindObjectsOfType(typeof (BoxCollider2D));
-	        for (var _i = 0; _i < _Colliders2DArray.Length; _i++){
-	            ((BoxCollider2D)_Colliders2DArray[_i]).enabled = false;
+	        var colliders = FindObjectsOfType(typeof (BoxCollider2D));
+	        for (var i = 0; i < colliders.Length; i++){
+	            ((BoxCollider2D)colliders[i]).enabled = false;
 	        }
 	
 	        cam = GameObject.FindWithTag("SecondaryCamera").GetComponent("Camera") as Camera;
@@ -58,19 +58,19 @@ using UnityEngine;
 	    public void Update ()
 	    {
 	        ButtonBehavior button = null;
-	        int temp;
+	        int state;
 	        // Button index i maps to product "dd.currency.1" to "dd.currency.5", in the order
 	        // listed in Start.
 	        for (var i=0; i<5; i++)
 	        {
 	        	button = rmtbuttons[i];
-		        temp = button.getButtonState();
+		        state = button.getButtonState();
 		
-		        if (temp == ButtonBehavior.BUTTON_PUSHED)
+		        if (state == ButtonBehavior.BUTTON_PUSHED)
 		            IAPManager.buyItem("dd.currency." + (i+1));
 		    }
-	        temp = quitbutton.getButtonState();
-	        if (temp == ButtonBehavior.BUTTON_PUSHED)
+	        state = quitbutton.getButtonState();
+	        if (state == ButtonBehavior.BUTTON_PUSHED)
 	            Destroy(this);
 	    }
 	
@@ -83,9 +83,9 @@ using UnityEngine;
 	        
 	       	// Re-enables every BoxCollider2D in the scene, including any that were disabled before
 	       	// the overlay opened.
-	       	var _Colliders2DArray = FindObjectsOfType(typeof (BoxCollider2D));
-	        for (var _i = 0; _i < _Colliders2DArray.Length; _i++){
-	            ((BoxCollider2D)_Colliders2DArray[_i]).enabled = true;
+	       	var colliders = FindObjectsOfType(typeof (BoxCollider2D));
+	        for (var i = 0; i < colliders.Length; i++){
+	            ((BoxCollider2D)colliders[i]).enabled = true;
 	        }
 	
 	       	// Always resumes at normal speed, not at whatever scale was set before the overlay.

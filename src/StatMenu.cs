@@ -38,9 +38,9 @@ public class StatMenu : MonoBehaviour
 		BGOverlay = StateManager.overlayGO;
 		BGOverlay = Instantiate(BGOverlay, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
 		(BGOverlay.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = Resources.Load("Backgrounds/Shop/RMTOverlay/DarkScreenOverlay", typeof(Sprite)) as Sprite;
-		Color currentPieceColor = (BGOverlay.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color;
-      	currentPieceColor.a = 1;  
-		(BGOverlay.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = currentPieceColor;
+		Color overlayColor = (BGOverlay.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color;
+      	overlayColor.a = 1;  
+		(BGOverlay.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = overlayColor;
 		statemanager.Scale(BGOverlay, Camera.main.orthographicSize, Camera.main.orthographicSize);
 		(BGOverlay.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder = 4;
 		
@@ -89,10 +89,10 @@ public class StatMenu : MonoBehaviour
 		// 4+0+2+1+3 = 10. Any higher digits are ignored.
 		for (int i = 0; i < 5; i++)
 		{
-			int temp = powerlevels;
-			temp = (int)(temp / Mathf.Pow(10, i));
-			temp = temp % 10;
-			progress += temp;
+			int digit = powerlevels;
+			digit = (int)(digit / Mathf.Pow(10, i));
+			digit = digit % 10;
+			progress += digit;
 		}
 		// Lines here must stay in the same order as the labels in leftmesh. Dividing by 64f keeps
 		// the result fractional until rounding. For example, a digit sum of 10 plus 22

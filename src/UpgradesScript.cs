@@ -101,9 +101,8 @@ public class UpgradesScript : MonoBehaviour
 		(powerstab.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sortingOrder = 3;
 		// The powers tab is drawn at 60% opacity so it reads as the inactive tab beside the
 		// current store tab.
-		var alpha = 0.6f;
 		var color = (powerstab.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color;
-		color.a = alpha;
+		color.a = 0.6f;
 		(powerstab.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = color;
 		
 		// The store tab is made from the overlay rather than the button prefab, so it carries no
@@ -172,29 +171,29 @@ public class UpgradesScript : MonoBehaviour
 	{
 		// The balance text is rebuilt only when the stored currency differs from the last value
 		// shown.
-		object temp = PlayerPrefsManager.getValue("Currency");
-		if(!object.Equals(temp, oldcurrency))
+		object currency = PlayerPrefsManager.getValue("Currency");
+		if(!object.Equals(currency, oldcurrency))
 		{
-			currencymesh.text = temp+"";
-			oldcurrency = System.Convert.ToInt32(temp);
+			currencymesh.text = currency+"";
+			oldcurrency = System.Convert.ToInt32(currency);
 		}
-		int temp2;
+		int buttonState;
 		int i;
 		
-		temp2 = menubehavior.getButtonState();
+		buttonState = menubehavior.getButtonState();
 		(menubutton.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = menusprite;
 		
 		// SetState runs before this component is destroyed. OnDestroy then removes the screen's
 		// objects.
-		if(temp2 == ButtonBehavior.BUTTON_PUSHED)
+		if(buttonState == ButtonBehavior.BUTTON_PUSHED)
 		{
 			statemanager.SetState(StateManager.MAIN_MENU);
 			Object.Destroy(this);
 		}
 		
 		
-		temp2 = powerstabbehavior.getButtonState();
-		if(temp2 == ButtonBehavior.BUTTON_PUSHED)
+		buttonState = powerstabbehavior.getButtonState();
+		if(buttonState == ButtonBehavior.BUTTON_PUSHED)
 		{
 			// The powers screen replaces this component on the same GameObject. OnDestroy clears
 			// the store visuals before it draws.
@@ -208,11 +207,11 @@ public class UpgradesScript : MonoBehaviour
 		
 		for(i=0; i<5; i++)
 		{
-			var value = rmtbuttons[i];
-			temp2 = value.getButtonState();
+			var rmtbutton = rmtbuttons[i];
+			buttonState = rmtbutton.getButtonState();
 			// A push is ignored while the list is still moving (speed 0.1 or more), so releasing a
 			// scroll does not start a purchase.
-			if(temp2 == ButtonBehavior.BUTTON_PUSHED && !(scroll.speed >= 0.1f))
+			if(buttonState == ButtonBehavior.BUTTON_PUSHED && !(scroll.speed >= 0.1f))
 			{
 				// oldcurrency is refreshed before the purchase, so Update redraws the text once
 				// the balance changes.
