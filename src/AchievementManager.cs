@@ -279,9 +279,8 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 		// highest set bit. Since goals unlock in order, the bits are contiguous, so this equals
 		// the unlock count: 0b111 gives 3.
 		var c = 0;
-		var i = default(int);
 		for (var j = 0; j < this.achievements.Length; j++) {
-			i = this.achievements[j];
+			var i = this.achievements[j];
 			for (; i > 0; i >>= 1) c++;
 		}
 		return c;
@@ -466,7 +465,7 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 			var category = this.current[i][0];
 			var specific = this.current[i][1];
 			if (category == AchievementManager.TIME_ACHIEVEMENTS) {
-				var elapsed = default(float);
+				float elapsed;
 				// After game over, the final game time is used. During play, the live elapsed time
 				// from ComboManager is used.
 				if (this.gameover) elapsed = this.gameTime;
@@ -607,9 +606,9 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 				if (this.current[j][0] == i) found = true;
 			}
 			if (!found) {
-				var tempachievements = this.achievements[i];
+				var mask = this.achievements[i];
 				var achieved = 0;
-				for (; tempachievements > 0; tempachievements >>= 1) achieved++;
+				for (; mask > 0; mask >>= 1) achieved++;
 				// Because the test is >=, the first category reaching the lowest ratio wins a tie.
 				// For example, score at 2/15 (0.133) beats shop at 1/2 (0.5).
 				if (achieved * 1.0f / this.strings[i].Length >= softest) continue;
@@ -665,17 +664,17 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 		this.totalTapDotsCompleted = (int)PlayerPrefsManager.getValue("ACH_tapdots");
 		this.totalFastDotsCompleted = (int)PlayerPrefsManager.getValue("ACH_fastdots");
 		this.current = new int[][]{ new int[2], new int[2], new int[2] };
-		var temp = (int)PlayerPrefsManager.getValue("ACH_cur0");
+		var slot = (int)PlayerPrefsManager.getValue("ACH_cur0");
 		// Unpacks the value written by saveAchievements. The low 16 bits are the goal and the
 		// arithmetic shift recovers the category.
-		this.current[0][1] = temp & ((1 << 16) - 1);
-		this.current[0][0] = temp >> 16;
-		temp = (int)PlayerPrefsManager.getValue("ACH_cur1");
-		this.current[1][1] = temp & ((1 << 16) - 1);
-		this.current[1][0] = temp >> 16;
-		temp = (int)PlayerPrefsManager.getValue("ACH_cur2");
-		this.current[2][1] = temp & ((1 << 16) - 1);
-		this.current[2][0] = temp >> 16;
+		this.current[0][1] = slot & ((1 << 16) - 1);
+		this.current[0][0] = slot >> 16;
+		slot = (int)PlayerPrefsManager.getValue("ACH_cur1");
+		this.current[1][1] = slot & ((1 << 16) - 1);
+		this.current[1][0] = slot >> 16;
+		slot = (int)PlayerPrefsManager.getValue("ACH_cur2");
+		this.current[2][1] = slot & ((1 << 16) - 1);
+		this.current[2][0] = slot >> 16;
 		return true;
 	}
 

@@ -79,11 +79,11 @@ public class DotBehavior : MonoBehaviour
 		}
 		else if (color == 100)
 		{
-			Vector3 temp = gameObject.transform.position;
+			Vector3 position = gameObject.transform.position;
 			// The trail effect is spawned off screen and moved to the dot's position a frame later
 			// by its own Play routine.
-			temp.y = 9999;
-			de = (GameObject)Instantiate(doteffect, temp, Quaternion.identity);
+			position.y = 9999;
+			de = (GameObject)Instantiate(doteffect, position, Quaternion.identity);
 			de.transform.localScale = gameObject.transform.localScale;
 			DotEffectBehavior deb = de.GetComponent("DotEffectBehavior") as DotEffectBehavior;
 			StartCoroutine(deb.Play(DotEffectBehavior.SPEED_DOT_TRAIL_EFFECT, ComboManagerCallback, this));

@@ -460,7 +460,7 @@ public virtual bool pauseState() {
 	return paused;
 }
 public virtual void ChangeHealth(int amt) {
-	int temp = amt;
+	int toHeal = amt;
 	health += amt;
 	// Health is kept between 0 and MAX_HEALTH.
 	if (health > MAX_HEALTH) health = MAX_HEALTH;
@@ -485,8 +485,8 @@ public virtual void ChangeHealth(int amt) {
 			if (i + 1 > health && (healthbar[i].GetComponent(typeof(Animator)) as Animator).GetCurrentAnimatorStateInfo(0).IsName("Pulse")) {
 				(healthbar[i].GetComponent(typeof(Animator)) as Animator).SetTrigger("Gone");
 			} else {
-				if ((healthbar[i].GetComponent(typeof(Animator)) as Animator).GetCurrentAnimatorStateInfo(0).IsName("Gone") && temp > 0) {
-					temp--;
+				if ((healthbar[i].GetComponent(typeof(Animator)) as Animator).GetCurrentAnimatorStateInfo(0).IsName("Gone") && toHeal > 0) {
+					toHeal--;
 					(healthbar[i].GetComponent(typeof(Animator)) as Animator).SetTrigger("Heal");
 					(healthbar[i].GetComponent(typeof(Animator)) as Animator).ResetTrigger("Gone");
 					healthbar[i].transform.parent.localScale = healthscale * 1.25f;
@@ -732,10 +732,10 @@ public virtual void Update() {
 				traceTime = TRACE_RATE;
 			}
 			for (i = 0; i < traceLength; i++) {
-				Vector2 temp = (Vector2)tracePositions[i];
-				temp.y += tracefall;
-				tracePositions[i] = temp;
-				traceRenderer.SetPosition(i, temp);
+				Vector2 point = (Vector2)tracePositions[i];
+				point.y += tracefall;
+				tracePositions[i] = point;
+				traceRenderer.SetPosition(i, point);
 			}
 		} else {
 			// Releasing the touch resets the trace. traceLength returns to 0, the number of

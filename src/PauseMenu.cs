@@ -199,9 +199,9 @@ public class PauseMenu : MonoBehaviour
 			// Completed objectives are drawn at half alpha. The index i of the row matches the
 			// index into complete.
 			if (gamescript.achievementmanager.complete [i]) {
-				Color temp = achievemeshs [i].color;
-				temp.a = 0.5f;
-				achievemeshs [i].color = temp;
+				Color color = achievemeshs [i].color;
+				color.a = 0.5f;
+				achievemeshs [i].color = color;
 			}
         }
 

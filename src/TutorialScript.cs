@@ -427,7 +427,7 @@ public class TutorialScript : GameScript
 		
 		traceTime--;
 		
-		Vector2 temp = new Vector2();
+		Vector2 point = new Vector2();
 		
 		float fall = combomanager.getFall();
 		fall *= -Time.timeScale;
@@ -476,12 +476,12 @@ public class TutorialScript : GameScript
 			}
 			
 			for(int i = 0; i< traceLength; i++){
-				temp = ((Vector2)tracePositions[i]);
+				point = (Vector2)tracePositions[i];
 				// Each point moves down with the fall speed, scaled by timeScale, so the trace
 				// stays with the falling dots.
-				temp.y+=fall;
-				tracePositions[i] = temp;
-				traceRenderer.SetPosition(i, temp);
+				point.y+=fall;
+				tracePositions[i] = point;
+				traceRenderer.SetPosition(i, point);
 			}
 			
 			
