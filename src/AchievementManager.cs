@@ -280,8 +280,8 @@ public class AchievementManager : UnityEngine.MonoBehaviour {
 		// the unlock count: 0b111 gives 3.
 		var c = 0;
 		for (var j = 0; j < this.achievements.Length; j++) {
-			var i = this.achievements[j];
-			for (; i > 0; i >>= 1) c++;
+			var mask = this.achievements[j];
+			for (; mask > 0; mask >>= 1) c++;
 		}
 		return c;
 	}
