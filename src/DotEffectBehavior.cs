@@ -30,8 +30,6 @@ public class DotEffectBehavior : MonoBehaviour
 			//control position
 			Vector3 position = transform.position;
 			position.y = parent.gameObject.transform.position.y + renderer.bounds.extents.y * 0.75f + 0.07f;
-			transform.position = position;
-			position = transform.position;
 			position.x = parent.gameObject.transform.position.x + 0.008f;
 			transform.position = position;
 		}
